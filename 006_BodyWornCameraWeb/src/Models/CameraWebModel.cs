@@ -1,0 +1,9 @@
+using BodyWornCamera.DAL;
+
+namespace BodyWornCamera.Web.Models
+{
+    public class CameraWebModel
+    {
+        public Camera Camera { get; set; }
+    }
+}

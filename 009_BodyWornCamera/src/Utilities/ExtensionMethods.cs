@@ -1,6 +1,7 @@
 using System;
 using System.Security;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 
 namespace Utilities
 {
@@ -40,6 +41,24 @@ namespace Utilities
             }
 
             return ss;
+        }
+
+        public static string Decrypt(this SecureString? ss)
+        {
+            if (ss is null)
+            {
+                return string.Empty;
+            }
+
+            IntPtr unmanaged = Marshal.SecureStringToGlobalAllocUnicode(ss);
+            try
+            {
+                return Marshal.PtrToStringUni(unmanaged) ?? string.Empty;
+            }
+            finally
+            {
+                Marshal.ZeroFreeGlobalAllocUnicode(unmanaged);
+            }
         }
     }
 }

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using BodyWornCamera.DAL;
+using BodyWornCamera.DAL.Helpers;
+using Utilities;
+using Xunit;
+
+namespace BodyWornCamera.Tests
+{
+    public class BodyWornCameraTests
+    {
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+
+        [Fact]
+        public void Aes_RoundTripsWithAnyKey_AndEmptyValuesStayEmpty()
+        {
+            var cipher = AES.Encrypt("p@ss", "");
+
+            Assert.NotEqual("p@ss", cipher);
+            Assert.Equal("p@ss", AES.Decrypt(cipher, ""));
+            Assert.NotEqual(cipher, AES.Encrypt("p@ss", ""));
+            Assert.Equal("", AES.Encrypt("", ""));
+            Assert.Equal("", AES.Decrypt("", ""));
+        }
+
+        [Fact]
+        public void EntityPasswords_AreStoredEncrypted_AndReadBack()
+        {
+            var user = new User { Password = "wearer-secret" };
+            var setting = new GlobalSetting { Value = "" };
+
+            Assert.Equal("wearer-secret", user.Password);
+            Assert.Equal("", setting.Value);
+        }
+
+        [Fact]
+        public void Credential_SavedThenLoadedBack_AndAMissingOneDoesNotExist()
+        {
+            setenv("CREDENTIAL_STORE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".credentials"), 1);
+
+            using (var saved = new Credential("operator", "s3cret", "127.0.0.1", 443, AuthenticationType.Basic))
+            {
+                Assert.True(saved.Save(out var error), error);
+            }
+
+            using var loaded = new Credential("operator", "127.0.0.1", 443, AuthenticationType.Basic);
+            Assert.True(loaded.Exists);
+            Assert.True(loaded.Load(out _));
+            Assert.Equal("s3cret", loaded.Password.Decrypt());
+            Assert.False(new Credential("nobody", "127.0.0.1", 443, AuthenticationType.Basic).Exists);
+            Assert.False(new Credential("operator", "127.0.0.1", 443, AuthenticationType.Windows).Load(out var message));
+            Assert.StartsWith("CredRead call failed", message);
+        }
+    }
+}

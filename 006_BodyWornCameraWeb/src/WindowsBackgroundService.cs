@@ -8,7 +8,7 @@ using System.Threading;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
-using BodyWornCamera.Web.Models.ApiModels;
+using static BodyWornCamera.Web.Models.ApiModels;
 using BodyWornCamera.Web.Helpers;
 using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
@@ -23,7 +23,7 @@ namespace BodyWornCamera.Web
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private static CancellationToken cancellationToken;
-        static HttpClient httpClient = new HttpClient(new HttpClientHandler
+        internal static HttpClient httpClient = new HttpClient(new HttpClientHandler
         {
             ServerCertificateCustomValidationCallback = (HttpRequestMessage message, X509Certificate2 cert, X509Chain chain, System.Net.Security.SslPolicyErrors errors) =>
             {
@@ -48,7 +48,7 @@ namespace BodyWornCamera.Web
         public static void Init()
         {
             #region
-            if (!System.IO.File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BWC\\Certificate.pfx"))
+            if (!System.IO.File.Exists(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BWC", "Certificate.pfx")))
             {
                 using (var rsa = System.Security.Cryptography.RSA.Create())
                 {
@@ -57,8 +57,8 @@ namespace BodyWornCamera.Web
 
                     var selfSignedCertificate = certificateRequest.CreateSelfSigned(DateTimeOffset.Now, DateTimeOffset.Now.AddYears(5));
 
-                    System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BWC\\");
-                    System.IO.File.WriteAllBytes(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BWC\\Certificate.pfx", selfSignedCertificate.Export(X509ContentType.Pfx, new System.Net.NetworkCredential("", "<certificate-password>").SecurePassword));
+                    System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BWC"));
+                    System.IO.File.WriteAllBytes(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BWC", "Certificate.pfx"), selfSignedCertificate.Export(X509ContentType.Pfx, new System.Net.NetworkCredential("", "<certificate-password>").SecurePassword));
                 }
             }
             #endregion
@@ -333,11 +333,13 @@ namespace BodyWornCamera.Web
 
 
             int port = 5001;
+            IPAddress listenAddress = IPAddress.IPv6Any;
             #region
             try
             {
-                var registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Ralsavio Electronics Corporation\LORMEZASystem\Setup");
-                var url = registryKey.GetValue("BWCKioskURL").ToString();
+                // Off Windows the kiosk URL (e.g. https://127.0.0.1:5001) comes from the environment variable BWCKioskURL; an IP address in it is the one listened on.
+                var url = OperatingSystem.IsWindows() ? Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Ralsavio Electronics Corporation\LORMEZASystem\Setup").GetValue("BWCKioskURL").ToString() : Environment.GetEnvironmentVariable("BWCKioskURL");
+                listenAddress = IPAddress.TryParse(url.Split(':')[1].Trim('/'), out IPAddress address) ? address : listenAddress;
 
                 if (int.TryParse(url.Split(':')[2], out int test))
                 {
@@ -349,14 +351,14 @@ namespace BodyWornCamera.Web
             }
             #endregion
 
-            var certificate = new X509Certificate2(System.IO.File.ReadAllBytes(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BWC\\Certificate.pfx"), new System.Net.NetworkCredential("", "<certificate-password>").SecurePassword, X509KeyStorageFlags.DefaultKeySet);
+            var certificate = new X509Certificate2(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BWC", "Certificate.pfx")), new System.Net.NetworkCredential("", "<certificate-password>").SecurePassword, X509KeyStorageFlags.DefaultKeySet);
 
             IHost host = Host.CreateDefaultBuilder()
                 .ConfigureWebHostDefaults(builder =>
                 {
                     builder.UseKestrel((options) =>
                     {
-                        options.ListenAnyIP(port, listenOptions =>
+                        options.Listen(listenAddress, port, listenOptions =>
                         {
                             listenOptions.UseHttps(certificate);
                             listenOptions.Protocols = Microsoft.AspNetCore.Server.Kestrel.Core.HttpProtocols.Http1;

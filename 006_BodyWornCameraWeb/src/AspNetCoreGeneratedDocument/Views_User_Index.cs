@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCoreGeneratedDocument.Views_User_Index), @"mvc.1.0.view", @"/Views/User/Index.cshtml")]
 
 namespace AspNetCoreGeneratedDocument
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using BodyWornCamera.DAL;
 using BodyWornCamera.Web.Helpers;
 using BodyWornCamera.Web.Models;
-using BodyWornCamera.Web.Models.ApiModels;
+using static BodyWornCamera.Web.Models.ApiModels;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;

@@ -7,7 +7,7 @@ using Microsoft.Extensions.Logging;
 using BodyWornCamera.DAL;
 using BodyWornCamera.Web.Helpers;
 using BodyWornCamera.Web.Models;
-using BodyWornCamera.Web.Models.ApiModels;
+using static BodyWornCamera.Web.Models.ApiModels;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -21,7 +21,8 @@ namespace BodyWornCamera.Web.Controllers
     [BasicAuthentication]
     public class CameraController : Controller
     {
-        private static readonly HttpClient httpClient = new HttpClient(new HttpClientHandler());
+        // the poller's client: it accepts the dock controller's own certificate and has its Digest credentials
+        private static HttpClient httpClient => WindowsBackgroundService.httpClient;
         static NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
 
         [RequiresAdmin]

@@ -312,7 +312,7 @@ namespace BodyWornCamera.Web.Controllers
         {
             try
             {
-                string storageTargetDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\BWC\Firmware\";
+                string storageTargetDirectoryPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BWC", "Firmware");
                 _ = Directory.CreateDirectory(storageTargetDirectoryPath);
                 var file = collection?.Files?.FirstOrDefault();
                 if (file != null)

@@ -1,6 +1,6 @@
 using BodyWornCamera.DAL;
 using BodyWornCamera.Web.Helpers;
-using BodyWornCamera.Web.Models.VideoEdgeApiModels;
+using static BodyWornCamera.Web.Models.VideoEdgeApiModels;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;

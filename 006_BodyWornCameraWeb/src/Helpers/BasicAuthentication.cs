@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
 using BodyWornCamera.DAL;
-using BodyWornCamera.DAL.Definitions;
+using static BodyWornCamera.DAL.Definitions;
 
 namespace BodyWornCamera.Web.Helpers
 {

@@ -1,5 +1,5 @@
 using BodyWornCamera.DAL;
-using BodyWornCamera.Web.Models.ApiModels;
+using static BodyWornCamera.Web.Models.ApiModels;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;

@@ -55,8 +55,8 @@ namespace BodyWornCamera.Web.Models
         }
         public class KioskConfiguration
         {
-            public List<ZenbevoServer> zenbevo_servers { get; set; }
-            public List<OffloadServer> offload_servers { get; set; }
+            public List<ZenbevoServer> zenbevo_servers { get; set; } = new List<ZenbevoServer>();
+            public List<OffloadServer> offload_servers { get; set; } = new List<OffloadServer>();
         }
         public class Notification
         {

@@ -1,5 +1,5 @@
 using BodyWornCamera.DAL;
-using BodyWornCamera.DAL.Definitions;
+using static BodyWornCamera.DAL.Definitions;
 
 namespace BodyWornCamera.Web.Models
 {

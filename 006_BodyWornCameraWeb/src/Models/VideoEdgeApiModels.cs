@@ -1,4 +1,4 @@
-using BodyWornCamera.DAL.Definitions;
+using static BodyWornCamera.DAL.Definitions;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;

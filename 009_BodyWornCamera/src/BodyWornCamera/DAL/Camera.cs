@@ -7,7 +7,9 @@ namespace BodyWornCamera.DAL
 {
     public class Camera
     {
-        public enum CameraState { Unknown, Ready, VideoAvailable, TransferringVideo, Charging, CheckedOut, SyncError, Missing, ReadyToCheckout }
+        public enum CameraState { Unknown, Ready, VideoAvailable, TransferringVideo, Charging, CheckedOut, SyncError, Missing, ReadyToCheckout, Unassigned, Assigned, PendingDocked, Docked, Undocked, Busy, Streaming,
+            // the web names: Offload is the transfer; a docked, unassigned camera is the available (Active) one; a camera given to a wearer in the dock (ActiveAndBusy) waits for the dock controller to get its wearer (PendingDocked)
+            Offload = TransferringVideo, Active = Docked, ActiveAndBusy = PendingDocked }
         public int Id { get; set; }
         public string? CameraID { get; set; }
         public string Name { get; set; }

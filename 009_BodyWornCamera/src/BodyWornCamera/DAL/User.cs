@@ -6,7 +6,7 @@ namespace BodyWornCamera.DAL
 {
     public class User
     {
-        public enum UserType { Administrator, CameraWearer }
+        public enum UserType { Administrator, CameraWearer, Admin = Administrator, KioskAdmin = Administrator, User = CameraWearer, Wearer = CameraWearer }
         public int Id { get; set; }
         internal string EncPassword { get; set; }
         public string Username { get; set; }

@@ -4,7 +4,7 @@ namespace BodyWornCamera.DAL
 {
     public class Video
     {
-        public enum VideoState { Local, Copying, VideoEdge }
+        public enum VideoState { Local, Copying, VideoEdge, Saved = Local, Acknowledged = VideoEdge }
         public int Id { get; set; }
         public string Path { get; set; }
         public VideoState State { get; set; }

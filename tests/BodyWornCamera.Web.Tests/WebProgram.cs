@@ -1,0 +1,88 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using BodyWornCamera.DAL;
+using Xunit;
+
+namespace BodyWornCamera.Web.Tests
+{
+    /// <summary>
+    /// The camera web started as a user starts it (dotnet BodyWornCamera.Web.dll) on 127.0.0.1, with a new
+    /// database created from the BWC_* settings, pointed at the dock controller given by <see cref="OffloadServer"/>.
+    /// </summary>
+    public sealed class WebProgram : IDisposable
+    {
+        public readonly string AdminPassword = Guid.NewGuid().ToString("N");
+        public readonly string ApiPassword = Guid.NewGuid().ToString("N");
+        public readonly string Url;
+        public readonly StringBuilder Output = new StringBuilder();
+        private readonly Process process;
+
+        public WebProgram()
+        {
+            File.Delete(Entities.DatabasePath);
+            Url = "https://127.0.0.1:" + FreePort() + "/";
+            var start = new ProcessStartInfo("dotnet", "BodyWornCamera.Web.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.Environment["BWCKioskURL"] = Url.TrimEnd('/');
+            start.Environment["BWC_AdminPassword"] = AdminPassword;
+            start.Environment["BWC_VideoEdgeUsername"] = "nvr";
+            start.Environment["BWC_VideoEdgePassword"] = ApiPassword;
+            start.Environment["BWC_ZenbeVoServer"] = "localhost:9000";
+            start.Environment["BWC_ChargingBattery"] = "50";
+            process = Process.Start(start);
+            process.OutputDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
+            process.ErrorDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            for (var i = 0; i < 300 && !Output.ToString().Contains("Now listening on: " + Url.TrimEnd('/')); i++)
+            {
+                Assert.False(process.HasExited, Output.ToString());
+                Thread.Sleep(100);
+            }
+            Assert.Contains("Now listening on: " + Url.TrimEnd('/'), Output.ToString());
+            // the first request that reads the database waits for it to be made
+            Assert.Equal(HttpStatusCode.OK, Client("nvr", ApiPassword).GetAsync("api/venvr/v1/list_info").Result.StatusCode);
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>A client of the web: with a cookie jar, no redirects followed, its own certificate accepted.</summary>
+        public HttpClient Client(string basicUser = null, string basicPassword = null)
+        {
+            var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer(), ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }) { BaseAddress = new Uri(Url) };
+            if (basicUser != null)
+            {
+                client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes(basicUser + ":" + basicPassword)));
+            }
+            return client;
+        }
+
+        /// <summary>A client logged in through the login page.</summary>
+        public HttpClient LoggedIn(string username, string password)
+        {
+            var client = Client();
+            var response = client.PostAsync("Login/Login", new FormUrlEncodedContent(new Dictionary<string, string> { ["Username"] = username, ["Password"] = password })).Result;
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return client;
+        }
+
+        public void Dispose()
+        {
+            process.Kill(true);
+            process.WaitForExit();
+        }
+    }
+
+    [CollectionDefinition("web")]
+    public class WebCollection : ICollectionFixture<WebProgram>
+    {
+    }
+}

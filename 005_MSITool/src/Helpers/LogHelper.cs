@@ -25,7 +25,7 @@ namespace MSITool.Helpers
         /// </summary>
         static Levels logLevel = Levels.Error;
         // default logfile
-        static string logFileName = Environment.ExpandEnvironmentVariables(@"%TEMP%\msitool.log");
+        static string logFileName = Path.Combine(Environment.GetEnvironmentVariable("TEMP") ?? Path.GetTempPath(), "msitool.log");
 
         public static void Info(string msg)
         {

@@ -23,10 +23,6 @@ typedef gunichar2 WCHAR;
 /* MsiOpenDatabase persist modes (passed as small numbers in place of a path). */
 #define MSIDBOPEN_READONLY      0
 #define MSIDBOPEN_TRANSACT      1
-#define MSIDBOPEN_DIRECT        2
-#define MSIDBOPEN_CREATE        3
-#define MSIDBOPEN_CREATEDIRECT  4
-#define MSIDBOPEN_PATCHFILE     32
 
 /* MsiDatabaseIsTablePersistent answers. */
 #define MSICONDITION_FALSE  0
@@ -138,25 +134,22 @@ UINT MsiCloseHandle(MSIHANDLE h)
     return ERROR_SUCCESS;
 }
 
-/* The persist argument is a mode number. libmsi is given no output path: with
-   one it deletes that file when the database is freed without a commit; without
-   one it commits to the package itself and leaves it as it was otherwise. */
+/* The persist argument is a mode number: read-only or transacted. libmsi is given
+   no output path: with one it deletes that file when the database is freed without
+   a commit; without one it commits to the package itself and leaves the package as
+   it was otherwise. */
 UINT MsiOpenDatabaseW(const WCHAR *path, const WCHAR *persist, MSIHANDLE *handle)
 {
-    static const guint flags[] = {
-        LIBMSI_DB_FLAGS_READONLY, LIBMSI_DB_FLAGS_TRANSACT, LIBMSI_DB_FLAGS_TRANSACT,
-        LIBMSI_DB_FLAGS_CREATE | LIBMSI_DB_FLAGS_TRANSACT, LIBMSI_DB_FLAGS_CREATE | LIBMSI_DB_FLAGS_TRANSACT
-    };
     guintptr mode = (guintptr)persist;
     GError *err = NULL;
     LibmsiDatabase *db;
     gchar *file;
 
-    if (!path || !handle || (mode & ~MSIDBOPEN_PATCHFILE) > MSIDBOPEN_CREATEDIRECT)
+    if (!path || !handle || (mode != MSIDBOPEN_READONLY && mode != MSIDBOPEN_TRANSACT))
         return ERROR_INVALID_PARAMETER;
     file = to_utf8(path);
-    db = libmsi_database_new(file, flags[mode & ~MSIDBOPEN_PATCHFILE] |
-                             (mode & MSIDBOPEN_PATCHFILE ? LIBMSI_DB_FLAGS_PATCH : 0), NULL, &err);
+    db = libmsi_database_new(file, mode == MSIDBOPEN_TRANSACT ? LIBMSI_DB_FLAGS_TRANSACT
+                             : LIBMSI_DB_FLAGS_READONLY, NULL, &err);
     g_free(file);
     if (!db)
         return error_code(err);
@@ -290,29 +283,6 @@ UINT MsiRecordGetFieldCount(MSIHANDLE hrec)
     return rec ? libmsi_record_get_field_count(rec) : (UINT)-1;
 }
 
-int MsiRecordIsNull(MSIHANDLE hrec, UINT field)
-{
-    LibmsiRecord *rec = RECORD(hrec);
-
-    return !rec || libmsi_record_is_null(rec, field);
-}
-
-int MsiRecordGetInteger(MSIHANDLE hrec, UINT field)
-{
-    LibmsiRecord *rec = RECORD(hrec);
-
-    return rec ? libmsi_record_get_int(rec, field) : (int)LIBMSI_NULL_INT;
-}
-
-UINT MsiRecordSetInteger(MSIHANDLE hrec, UINT field, int value)
-{
-    LibmsiRecord *rec = RECORD(hrec);
-
-    if (!rec)
-        return ERROR_INVALID_HANDLE;
-    return libmsi_record_set_int(rec, field, value) ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
-}
-
 UINT MsiRecordGetStringW(MSIHANDLE hrec, UINT field, WCHAR *buf, UINT *size)
 {
     LibmsiRecord *rec = RECORD(hrec);
@@ -339,20 +309,4 @@ UINT MsiRecordSetStringW(MSIHANDLE hrec, UINT field, const WCHAR *value)
     ok = libmsi_record_set_string(rec, field, s);
     g_free(s);
     return ok ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
-}
-
-UINT MsiRecordClearData(MSIHANDLE hrec)
-{
-    LibmsiRecord *rec = RECORD(hrec);
-
-    if (!rec)
-        return ERROR_INVALID_HANDLE;
-    libmsi_record_clear(rec);
-    return ERROR_SUCCESS;
-}
-
-/* libmsi keeps no extended error record. */
-MSIHANDLE MsiGetLastErrorRecord(void)
-{
-    return 0;
 }

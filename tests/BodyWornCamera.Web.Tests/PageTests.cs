@@ -113,6 +113,49 @@ namespace BodyWornCamera.Web.Tests
         }
 
         [Fact]
+        public async Task Cameras_AreListedFilteredShown_TheirSettingsViewedCachedSavedOrTakenFromAProfile_AndCheckedIn()
+        {
+            var api = web.Client("nvr", web.ApiPassword);
+            Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/kiosk/v1/dock_notification", new StringContent("[{\"encoder_name\":\"PAGE-1\",\"docked\":true}]", Encoding.UTF8, "application/json"))).StatusCode);
+            int id;
+            using (var db = new Entities())
+            {
+                id = db.Cameras.Single(x => x.CameraID == "PAGE-1").Id;
+                db.Cameras.Add(new Camera { Id = 800, CameraID = "PAGE-OUT", Name = "PAGE-OUT", State = Camera.CameraState.Busy, Setting = new Setting() });
+                db.Cameras.Add(new Camera { Id = 801, CameraID = "PAGE-CHARGING", Name = "PAGE-CHARGING", State = Camera.CameraState.Charging, Setting = new Setting() });
+                db.SaveChanges();
+            }
+            var admin = web.LoggedIn("admin", web.AdminPassword);
+            Assert.All(new[] { "PAGE-1", "PAGE-OUT", "PAGE-CHARGING" }, name => Assert.Contains(name, Page(admin, "Camera/Index").Result));
+            foreach (var (filter, shown, hidden) in new[] { ("available", "PAGE-1", "PAGE-OUT"), ("checkedout", "PAGE-OUT", "PAGE-CHARGING"), ("notReady", "PAGE-CHARGING", "PAGE-1") })
+            {
+                var page = await Page(admin, "Camera/CamerasFiltered?filter=" + filter);
+                Assert.Contains(shown, page);
+                Assert.DoesNotContain(hidden, page);
+            }
+            Assert.Contains("<td>PAGE-1</td>", await Page(admin, "Camera/Camera/" + id));
+
+            Assert.Contains("name=\"Setting.Id\" value=\"" + id + "\"", await Page(admin, "Camera/CameraSettings?CameraID=" + id + "&ViewName=CameraSettingsOverview"));
+            var cached = await (await admin.PostAsync("Camera/CameraSettingsCache", Form(("Setting.Id", id.ToString()), ("Name", "Front door"), ("SSID", "office"), ("ViewName", "CameraSettingsNetwork")))).Content.ReadAsStringAsync();
+            Assert.Contains("value=\"Front door\"", cached);
+            Assert.Contains("value=\"office\"", cached);
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("Camera/CameraSettings", Form(("Setting.Id", id.ToString()), ("Name", "Front door"), ("SSID", "office"), ("SSIDPassword", "wifi-pw"), ("Resolution", "_1280x720_Px"), ("EnableLEDS", "true")))).StatusCode);
+            using (var db = new Entities())
+            {
+                var setting = db.Settings.Include(x => x.Camera).Single(x => x.Id == id);
+                Assert.Equal(("Front door", "office", "wifi-pw", Definitions.Resolution._1280x720_Px, true), (setting.Camera.Name, setting.SSID, setting.SSIDPassword, setting.CurrentResolution, setting.EnableLEDS));
+            }
+            Assert.Contains("<option selected=\"selected\">_1920x1080</option>", await (await admin.PostAsync("Camera/ProfileSelected", Form(("profileID", "1"), ("SettingsID", id.ToString())))).Content.ReadAsStringAsync());
+
+            Assert.Contains("Check in camera PAGE-OUT", await Page(admin, "Camera/CheckInCamera/800"));
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("Camera/CheckInCamera", Form(("Username", ""), ("CameraID", "801")))).StatusCode);
+            using (var db = new Entities())
+            {
+                Assert.Equal(Camera.CameraState.Busy, db.Cameras.Single(x => x.Id == 801).State);
+            }
+        }
+
+        [Fact]
         public async Task Profiles_AreListedOpenedCachedSavedAndDeleted_AndAnEmptyNameIsAnsweredWithAMessage()
         {
             var admin = web.LoggedIn("admin", web.AdminPassword);

@@ -17,6 +17,7 @@ namespace BodyWornCamera.Web.Tests
         public readonly string ApiPassword = Guid.NewGuid().ToString("N");
         public readonly string Url;
         public readonly StringBuilder Output = new StringBuilder();
+        public readonly DockController Dock = new DockController();
         private readonly Process process;
 
         public WebProgram()
@@ -30,6 +31,8 @@ namespace BodyWornCamera.Web.Tests
             start.Environment["BWC_VideoEdgePassword"] = ApiPassword;
             start.Environment["BWC_ZenbeVoServer"] = "localhost:9000";
             start.Environment["BWC_ChargingBattery"] = "50";
+            start.Environment["BWC_OffloadServer"] = Dock.Address;
+            start.Environment["BWC_OffloadServerPassword"] = Dock.Password;
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
             process.ErrorDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
@@ -78,6 +81,7 @@ namespace BodyWornCamera.Web.Tests
         {
             process.Kill(true);
             process.WaitForExit();
+            Dock.Dispose();
         }
     }
 

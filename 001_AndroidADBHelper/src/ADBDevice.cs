@@ -57,7 +57,7 @@ namespace AndroidADBHelper
         // Static Constructor
         static ADBDevice()
         {
-            ADB_EXE_LOCATION = Path.Combine(AppContext.BaseDirectory, "PlatformTools", "adb.exe");
+            ADB_EXE_LOCATION = Path.Combine(AppContext.BaseDirectory, "PlatformTools", OperatingSystem.IsWindows() ? "adb.exe" : "adb");
             ADB_DELETE_FILE_COMMAND = "rm ";
             ADB_DELETE_DIRECTORY_COMMAND = "rm -R ";
             ADB_TOUCH_COMMAND = "touch ";
@@ -149,7 +149,7 @@ namespace AndroidADBHelper
         public bool IsDirectory(FileStatistics fs)
         {
             // Tests only the directory bit of the Unix mode, ignoring permission bits.
-            if (((int)fs.FileMode & (int)UnixFileMode.Directory) == (int)UnixFileMode.Directory) {
+            if (((int)fs.FileMode & (int)SharpAdbClient.UnixFileMode.Directory) == (int)SharpAdbClient.UnixFileMode.Directory) {
                 return true;
             }
             else {
@@ -162,7 +162,7 @@ namespace AndroidADBHelper
             using (SyncService service = new SyncService(new AdbSocket(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, AdbClient.AdbServerPort)), device))
             {
                 FileStatistics fs = service.Stat(androidFilePath);
-                if (((int)fs.FileMode & (int)UnixFileMode.Directory) == (int)UnixFileMode.Directory)
+                if (((int)fs.FileMode & (int)SharpAdbClient.UnixFileMode.Directory) == (int)SharpAdbClient.UnixFileMode.Directory)
                 {
                     return true;
                 }
@@ -237,7 +237,7 @@ namespace AndroidADBHelper
             }
 
             // Create directory on windows PC if it does not already exist
-            Directory.CreateDirectory(windowsPCPath.Substring(0, windowsPCPath.LastIndexOf("\\")));
+            Directory.CreateDirectory(Path.GetDirectoryName(windowsPCPath));
 
             // Copy file from Android device local to windows PC
             using (SyncService service = new SyncService(new AdbSocket(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, AdbClient.AdbServerPort)), device))

@@ -10,9 +10,10 @@ namespace AndroidADBHelper
     {
         /// <summary>
         /// Resolved against the application's base directory, not the working directory, so
-        /// aapt.exe must ship in a BuildTools folder next to the binaries.
+        /// aapt.exe must ship in a BuildTools folder next to the binaries. Elsewhere than Windows,
+        /// the system's aapt on the PATH.
         /// </summary>
-        private readonly static string _aaptExeLocation = Path.Combine(AppContext.BaseDirectory, "BuildTools", "aapt.exe");
+        private readonly static string _aaptExeLocation = OperatingSystem.IsWindows() ? Path.Combine(AppContext.BaseDirectory, "BuildTools", "aapt.exe") : "aapt";
 
         public static async Task<ProcessResponse> CallAaptAsync(
             string arguments)

@@ -100,9 +100,9 @@ namespace AndroidADBHelper
             }
             if(preserveFolderStructure)
             {
-                // The remote subfolder is rebuilt locally with backslashes. For example, "b/c/d/"
-                // becomes "b\c\d\" under the destination.
-                destinationPath = Path.Combine(destinationPath, directoryPath.Replace("/", "\\"), csxFileName);
+                // The remote subfolder is rebuilt locally with the local separator. For example,
+                // "b/c/d/" becomes "b\c\d\" under the destination on Windows.
+                destinationPath = Path.Combine(destinationPath, directoryPath.Replace('/', Path.DirectorySeparatorChar), csxFileName);
             }
             else
             {

@@ -68,7 +68,7 @@ namespace autorun
 			text5 = "/norestart";
 			text6 = "%TEMP%\\UnifiedAutoRun.Log";
 			path3 = ".\\bin\\Dashboard.exe";
-			path8 = Path.GetFullPath(directoryName + path3);
+			path8 = Path.GetFullPath(Path.Combine(directoryName, path3));
 			try
 			{
 				// Any exception from here on, including WMI or registry reads, ends in the catch
@@ -87,7 +87,7 @@ namespace autorun
 				if (!winInfo.IsDotNetVersionInstalled(text) && MessageBox.Show(Resources.DotNetNotInstalled + "\r\n" + Resources.InstallNow, Resources.NotFoundMsgTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				{
 					int num = 1;
-					string text8 = Path.GetFullPath(directoryName + text3);
+					string text8 = Path.GetFullPath(Path.Combine(directoryName, text3));
 					if (File.Exists(text8))
 					{
 						Process process = new Process();
@@ -104,10 +104,10 @@ namespace autorun
 							// An English UI needs no language pack.
 							if (!winInfo.GetOS().Culture.ToUpper().Equals("EN"))
 							{
-								string text9 = Path.GetFullPath(directoryName + text4 + winInfo.GetOS().CultureLong + ".exe");
+								string text9 = Path.GetFullPath(Path.Combine(directoryName, text4 + winInfo.GetOS().CultureLong + ".exe"));
 								if (!File.Exists(text9))
 								{
-									text9 = Path.GetFullPath(directoryName + text4 + winInfo.GetOS().Culture + ".exe");
+									text9 = Path.GetFullPath(Path.Combine(directoryName, text4 + winInfo.GetOS().Culture + ".exe"));
 									if (!File.Exists(text9))
 									{
 										text9 = "";

@@ -124,7 +124,7 @@ public sealed class AutorunTests : IDisposable
     private static string Ndp(int release) =>
         $"<values>\n<value name=\"Version\" type=\"string\">4.8.04084</value>\n<value name=\"Install\" type=\"int\">1</value>\n<value name=\"Release\" type=\"int\">{release}</value>\n</values>\n";
 
-    /// <summary>Writes the NDP v4\\Full key in mono's file registry (MONO_REGISTRY_PATH).</summary>
+    /// <summary>Writes the NDP\v4\Full key in mono's file registry (MONO_REGISTRY_PATH).</summary>
     private void SeedFramework(string values)
     {
         string key = Path.Combine(media, "reg/LocalMachine/software/microsoft/net framework setup/ndp/v4/full");

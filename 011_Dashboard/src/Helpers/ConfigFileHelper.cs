@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Linq;
 
 using Dashboard.Models;
-using Dashboard.Classes;
 
 namespace Dashboard.Helpers
 {

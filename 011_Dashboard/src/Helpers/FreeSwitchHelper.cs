@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using ACVS.Enterprise.Common.EncryptionUtilities;
 using System.Security.AccessControl;
 using System.Security.Principal;
 

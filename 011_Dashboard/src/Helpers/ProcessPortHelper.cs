@@ -57,8 +57,8 @@ namespace Dashboard.Helpers
                                 try
                                 {
                                     ProcessPorts.Add(new ProcessPort(
-                                            name: tokens[1] == "UDP" ? GetProcessName(Convert.ToInt16(tokens[4])) : GetProcessName(Convert.ToInt16(tokens[5])),
-                                            pid: tokens[1] == "UDP" ? Convert.ToInt16(tokens[4]) : Convert.ToInt16(tokens[5]),
+                                            name: tokens[1] == "UDP" ? GetProcessName(Convert.ToInt32(tokens[4])) : GetProcessName(Convert.ToInt32(tokens[5])),
+                                            pid: tokens[1] == "UDP" ? Convert.ToInt32(tokens[4]) : Convert.ToInt32(tokens[5]),
                                             protocol: localAddress.Contains("1.1.1.1") ? String.Format("{0}v6", tokens[1]) : String.Format("{0}v4", tokens[1]),
                                             port: Convert.ToInt32(localAddress.Split(':')[1])
                                             ));

@@ -1,4 +1,3 @@
-using Dashboard.Models.Products;
 using System;
 using Microsoft.Deployment.WindowsInstaller;
 using Dashboard.Helpers;

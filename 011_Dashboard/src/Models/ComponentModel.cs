@@ -1,7 +1,6 @@
 namespace Dashboard.Models
 {
     using Dashboard.Helpers;
-    using Enums;
     using Microsoft.Win32;
     using Microsoft.Web.Administration;
     using System;
@@ -19,7 +18,6 @@ namespace Dashboard.Models
     using System.Diagnostics;
     using System.Security.AccessControl;
     using System.Security.Principal;
-    using ACVS.Enterprise.Common.EncryptionUtilities;
     using System.Data.SqlClient;
     using System.Linq;
     using System.Runtime.InteropServices;

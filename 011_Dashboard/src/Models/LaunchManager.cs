@@ -12,10 +12,8 @@ using System.Windows;
 using Dashboard.Helpers;
 using Dashboard.Properties;
 using Dashboard.MsiWrapper;
-using Dashboard.AutoUpdater;
 using System.Web;
 using Dashboard.Views;
-using TORLEVO.Enterprise.Common.EncryptionUtilities;
 using Microsoft.Deployment.WindowsInstaller;
 using System.Security.Policy;
 

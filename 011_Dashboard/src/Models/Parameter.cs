@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Dashboard.Helpers;
 using Microsoft.Deployment.WindowsInstaller.Package;
 using Dashboard;
-using Dashboard.Forms.Dialogs;
 
 namespace Dashboard.Models
 {

@@ -11,7 +11,6 @@ using System.IO.Compression;
 using System.Diagnostics;
 using System.Windows;
 using System.ComponentModel;
-using DashboardUtils;
 using Microsoft.Win32;
 
 namespace Dashboard.Models

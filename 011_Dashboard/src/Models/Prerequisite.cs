@@ -10,7 +10,6 @@ using Microsoft.Deployment.WindowsInstaller;
 using Path = System.IO.Path;
 using File = System.IO.File;
 using System.Globalization;
-using Dashboard.Forms.Dialogs;
 using Microsoft.Win32;
 
 namespace Dashboard.Models

@@ -1,4 +1,3 @@
-using Dashboard.Models.Products;
 using Dashboard.Helpers;
 using System;
 using System.Xml.Linq;

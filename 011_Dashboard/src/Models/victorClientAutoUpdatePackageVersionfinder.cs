@@ -1,4 +1,3 @@
-using Dashboard.Models.Products;
 using System;
 
 namespace Dashboard.Models

@@ -4,16 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Security.Principal;
-using ACVS.Enterprise.Common.Logger;
-using ACVS.Enterprise.Common.SQL;
 using System.Timers;
 using System.Data.SqlClient;
-using ACVS.Enterprise.Common.Models;
-using Dashboard.Lib;
 using Microsoft.Web.Administration;
-using WiX3Deployment.CustomActions.Common;
-using WiX3Deployment.CustomActions.Lib;
-using Logger = WiX3Deployment.CustomActions.Common.Utilities.Logger;
 using Dashboard.Properties;
 
 namespace Dashboard.Views

@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using ACVS.Enterprise.UpdateUtils;
-using ACVS.Enterprise.UpdateUtils.UpdaterUtils;
 using Dashboard.Helpers;
 using Dashboard.Models;
 using Dashboard.Views.UserControls;

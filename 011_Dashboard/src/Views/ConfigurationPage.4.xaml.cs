@@ -14,7 +14,6 @@ using System.Windows.Input;
 using Microsoft.Web.Administration;
 using DirectoryEntry = System.DirectoryServices.DirectoryEntry;
 using Dashboard;
-using ACVS.Enterprise.Common.EncryptionUtilities;
 using Dashboard.Models;
 using Dashboard.Helpers;
 using Dashboard.Properties;

@@ -1,11 +1,6 @@
-using TORLEVO.Util.PassphraseStrengthCheckUtil;
-using Dashboard.DataAccess;
-using Dashboard.Framework;
-using Dashboard.Utility;
 using Dashboard.Views.Spinner;
 using Dashboard.Views.UserControls;
 using Microsoft.Win32;
-using Prism.Ioc;
 using System.Data.SqlClient;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -16,12 +11,8 @@ using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
-using TORLEVO.Crypto;
 using System.Windows.Controls.Primitives;
-using DashboardServiceProxy;
-using TaskData = Dashboard.Views.Spinner.RenvenorSpinner.TaskData;
 using System.ServiceProcess;
-using TORLEVO.Util.Logger;
 
 namespace Dashboard.Views;
 

@@ -1,4 +1,3 @@
-using TORLEVO.Enterprise.Common.EncryptionUtilities;
 using Dashboard.Helpers;
 using Dashboard.Models;
 using Dashboard.Properties;

@@ -1,15 +1,8 @@
-using ACVS.Enterprise.Common.EncryptionUtilities;
-using Dashboard.Controls.Converters;
-using Dashboard.Controls.Sql;
 using Dashboard.Helpers;
 using Dashboard.Models;
-using Dashboard.Models.AdRecon;
 using Dashboard.Properties;
-using Dashboard.Validators;
-using Dashboard.Validators.AdRecon;
 using Dashboard.Views.Spinner;
 using Dashboard.Views.UserControls;
-using Dashboard.Views.ViewModels.AdRecon;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -21,7 +21,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using ACVS.Enterprise.Common.EncryptionUtilities;
 using Ionic.Zip;
 
 namespace Dashboard.Views

@@ -1,0 +1,241 @@
+namespace Dashboard.MsiWrapper
+{
+    using System;
+    using System.Runtime.InteropServices;
+    using System.Text.RegularExpressions;
+
+    /// <summary>
+    /// The external UI callback of MsiSetExternalUI. messageType holds an MsiInstallMessage in its
+    /// top byte and option flags below; the return value is the button pressed, 0 when the
+    /// message is left to Windows Installer.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Unicode)]
+    public delegate int MsiInstallUIHandler(IntPtr context, uint messageType, [MarshalAs(UnmanagedType.LPWStr)] string message);
+
+    /// <summary>
+    /// The msi.dll calls that LaunchManager makes to run a package with its own progress display.
+    /// </summary>
+    public static class MsiInterop
+    {
+        [DllImport("msi.dll", CharSet = CharSet.Unicode)]
+        public static extern MsiInstallUILevel MsiSetInternalUI(MsiInstallUILevel dwUILevel, ref IntPtr phWnd);
+
+        [DllImport("msi.dll", CharSet = CharSet.Unicode, EntryPoint = "MsiSetExternalUIW")]
+        public static extern MsiInstallUIHandler MsiSetExternalUI(MsiInstallUIHandler puiHandler, MsiInstallLogMode dwMessageFilter, IntPtr pvContext);
+
+        [DllImport("msi.dll", CharSet = CharSet.Unicode, EntryPoint = "MsiEnableLogW")]
+        public static extern MsiError MsiEnableLog(MsiInstallLogMode dwLogMode, string szLogFile, MsiLogAttribute dwLogAttributes);
+
+        [DllImport("msi.dll", CharSet = CharSet.Unicode, EntryPoint = "MsiInstallProductW")]
+        public static extern MsiError MsiInstallProduct(string szPackagePath, string szCommandLine);
+
+        [DllImport("msi.dll", CharSet = CharSet.Unicode, EntryPoint = "MsiReinstallProductW")]
+        public static extern MsiError MsiReinstallProduct(string szProduct, MsiReinstallMode dwReinstallMode);
+    }
+
+    /// <summary>
+    /// INSTALLUILEVEL.
+    /// </summary>
+    [Flags]
+    public enum MsiInstallUILevel : uint
+    {
+        NoChange = 0,
+        Default = 1,
+        None = 2,
+        Basic = 3,
+        Reduced = 4,
+        Full = 5,
+        HideCancel = 0x20,
+        ShowProgress = 0x40,
+        EndDialog = 0x80,
+        SourceResOnly = 0x100
+    }
+
+    /// <summary>
+    /// INSTALLLOGMODE: one bit per INSTALLMESSAGE type (1 shifted by the type's top byte).
+    /// </summary>
+    [Flags]
+    public enum MsiInstallLogMode : uint
+    {
+        None = 0,
+        FatalExit = 1 << 0,
+        Error = 1 << 1,
+        Warning = 1 << 2,
+        User = 1 << 3,
+        Info = 1 << 4,
+        FilesInUse = 1 << 5,
+        ResolveSource = 1 << 6,
+        OutOfDiskSpace = 1 << 7,
+        ActionStart = 1 << 8,
+        ActionData = 1 << 9,
+        Progress = 1 << 10,
+        CommonData = 1 << 11,
+        Initialize = 1 << 12,
+        Terminate = 1 << 13,
+        ShowDialog = 1 << 14,
+        Verbose = Initialize,
+        ExtraDebug = Terminate,
+        /// <summary>
+        /// Every message that an external UI shows.
+        /// </summary>
+        ExternalUI = FatalExit | Error | Warning | User | Info | FilesInUse | ResolveSource | OutOfDiskSpace |
+                     ActionStart | ActionData | Progress | CommonData | Initialize | Terminate | ShowDialog
+    }
+
+    /// <summary>
+    /// INSTALLLOGATTRIBUTES.
+    /// </summary>
+    [Flags]
+    public enum MsiLogAttribute : uint
+    {
+        Append = 1,
+        FlushEachLine = 2
+    }
+
+    /// <summary>
+    /// REINSTALLMODE. Repair is "omus", the mode msiexec /f uses when none is given.
+    /// </summary>
+    [Flags]
+    public enum MsiReinstallMode : uint
+    {
+        FileMissing = 0x2,
+        FileOlderVersion = 0x4,
+        FileEqualVersion = 0x8,
+        FileExact = 0x10,
+        FileVerify = 0x20,
+        FileReplace = 0x40,
+        MachineData = 0x80,
+        UserData = 0x100,
+        Shortcut = 0x200,
+        Package = 0x400,
+        Repair = FileOlderVersion | MachineData | UserData | Shortcut
+    }
+
+    /// <summary>
+    /// INSTALLMESSAGE: the message type in the top byte of the external UI's messageType.
+    /// </summary>
+    public enum MsiInstallMessage : uint
+    {
+        FatalExit = 0x00000000,
+        Error = 0x01000000,
+        Warning = 0x02000000,
+        User = 0x03000000,
+        Info = 0x04000000,
+        FilesInUse = 0x05000000,
+        ResolveSource = 0x06000000,
+        OutOfDiskSpace = 0x07000000,
+        ActionStart = 0x08000000,
+        ActionData = 0x09000000,
+        Progress = 0x0A000000,
+        CommonData = 0x0B000000,
+        Initialize = 0x0C000000,
+        Terminate = 0x0D000000,
+        ShowDialog = 0x0E000000,
+        /// <summary>
+        /// Sent before the first dialog of the package is shown.
+        /// </summary>
+        FirstVisible = ShowDialog
+    }
+
+    /// <summary>
+    /// Windows Installer return codes.
+    /// </summary>
+    public enum MsiError : uint
+    {
+        Success = 0,
+        AccessDenied = 5,
+        InvalidParameter = 87,
+        InstallUserExit = 1602,
+        InstallFailure = 1603,
+        InstallSuspend = 1604,
+        UnknownProduct = 1605,
+        UnknownFeature = 1606,
+        BadConfiguration = 1610,
+        InstallSourceAbsent = 1612,
+        InstallPackageVersion = 1613,
+        ProductUninstalled = 1614,
+        InstallAlreadyRunning = 1618,
+        InstallPackageOpenFailed = 1619,
+        InstallPackageInvalid = 1620,
+        InstallLogFailure = 1622,
+        InstallPlatformUnsupported = 1633,
+        ProductVersion = 1638,
+        InvalidCommandLine = 1639,
+        SuccessRebootInitiated = 1641,
+        PatchTargetNotFound = 1642,
+        SuccessRebootRequired = 3010
+    }
+
+    /// <summary>
+    /// Field 1 of a progress message.
+    /// </summary>
+    public enum MsiProgressMessageType
+    {
+        Reset = 0,
+        ActionInfo = 1,
+        ProgressReport = 2,
+        TotalTickCountAdjustment = 3
+    }
+
+    /// <summary>
+    /// Field 3 of a reset progress message.
+    /// </summary>
+    public enum MsiProgressDirection
+    {
+        Forward = 0,
+        Backward = 1
+    }
+
+    /// <summary>
+    /// A common-data message, e.g. "1: 0 2: 1033 3: 1252 ": field 1 is the kind (0 language,
+    /// 1 caption, 2 cancel button), fields 2 and 3 its values.
+    /// </summary>
+    public class MsiCommonDataMessage
+    {
+        public string Field1 { get; private set; }
+        public string Field2 { get; private set; }
+        public string Field3 { get; private set; }
+
+        public static MsiCommonDataMessage Parse(string message)
+        {
+            var result = new MsiCommonDataMessage();
+            if (!string.IsNullOrEmpty(message))
+            {
+                var match = Regex.Match(message, "1: (?<f1>\\S+)(?: 2: (?<f2>\\S*))?(?: 3: (?<f3>\\S*))?");
+                if (match.Success)
+                {
+                    result.Field1 = match.Groups["f1"].Value;
+                    result.Field2 = match.Groups["f2"].Success ? match.Groups["f2"].Value : null;
+                    result.Field3 = match.Groups["f3"].Success ? match.Groups["f3"].Value : null;
+                }
+            }
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// An action-start message, e.g. "Action 12:01:02: InstallFiles. Copying new files": Action is
+    /// "InstallFiles", Description "Copying new files". Text without that form is kept whole as
+    /// the description.
+    /// </summary>
+    public class MsiActionMessage
+    {
+        public MsiActionMessage(string message)
+        {
+            var match = Regex.Match(message ?? string.Empty, "^Action [\\d:]+: (?<action>[^.]*)\\.\\s*(?<description>.*)$", RegexOptions.Singleline);
+            if (match.Success)
+            {
+                this.Action = match.Groups["action"].Value;
+                this.Description = match.Groups["description"].Value;
+            }
+            else
+            {
+                this.Action = string.Empty;
+                this.Description = message;
+            }
+        }
+
+        public string Action { get; private set; }
+        public string Description { get; private set; }
+    }
+}

@@ -391,8 +391,7 @@ namespace Dashboard.Helpers
             {
                 if (Path.GetExtension(installerPath).Equals(".msi", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    Type installerType = Type.GetTypeFromProgID("WindowsInstaller.Installer");
-                    var installer = (WindowsInstaller.Installer)Activator.CreateInstance(installerType);
+                    var installer = new WindowsInstaller.Installer();
                     try
                     {
                         // The database is opened read-only, so reading the version never changes
@@ -446,8 +445,7 @@ namespace Dashboard.Helpers
             if (File.Exists(installerPath) &&
                 Path.GetExtension(installerPath).Equals(".msi", StringComparison.InvariantCultureIgnoreCase))
             {
-                Type installerType = Type.GetTypeFromProgID("WindowsInstaller.Installer");
-                var installer = (WindowsInstaller.Installer)Activator.CreateInstance(installerType);
+                var installer = new WindowsInstaller.Installer();
                 try
                 {
                     var viewstmt =

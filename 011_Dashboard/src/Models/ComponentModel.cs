@@ -337,11 +337,11 @@ namespace Dashboard.Models
             // the exe.
             if (InstallFullFileName.EndsWith("vWCSetup.exe", StringComparison.InvariantCultureIgnoreCase))
             {
-                _versionOnInstallMedia = VersionParser.Parse(VersionHelper.GetInstallerVersion(Path.Combine(Path.GetDirectoryName(InstallFullFileName), "victorWeb.msi")));
+                _versionOnInstallMedia = VersionParser.Parse(Global.GetInstallerVersion(Path.Combine(Path.GetDirectoryName(InstallFullFileName), "victorWeb.msi")));
             }
             else
             {
-                _versionOnInstallMedia = VersionParser.Parse(VersionHelper.GetInstallerVersion(InstallFullFileName));
+                _versionOnInstallMedia = VersionParser.Parse(Global.GetInstallerVersion(InstallFullFileName));
             }
 
         }

@@ -1441,14 +1441,14 @@ namespace Dashboard.Models
             //
             // Determine the type of an existing server
             //
-            if (Dashboard.Helpers.SqlHelper.GetTORLEVOCoreIsPresent())
+            if (Dashboard.Helpers.SqlHelper.GetACVSCoreIsPresent())
             {
                 // Runs only when the SQL helper reports the core database as present. The detected
                 // type replaces the one read from the registry, through the setter's three writes.
                 // Any exception keeps the registry-derived values.
                 try
                 {
-                    var foundServer = Dashboard.Helpers.ValidationHelper.GetExistingServerType(out var foundServerName);
+                    var foundServer = Dashboard.Helpers.SqlHelper.GetServerType(out var foundServerName);
 
                     // Update and only  update the sever type if it doesn't match the computed value.
                     if (ServerType != foundServer)
@@ -1687,14 +1687,14 @@ namespace Dashboard.Models
                 LogHelper.log("victor Client ProductCode is ", victorProductCode);
                 // Only a locally installed feature counts. Absent, advertised or run-from-source
                 // states all leave false.
-                if (installer[victorProductCode, "CCureIntegration"].ToString().Equals("msiInstallStateLocal"))
+                if (installer.FeatureState[victorProductCode, "CCureIntegration"].ToString().Equals("msiInstallStateLocal"))
                     isInstalled = true;
                 LogHelper.log("victor Client upgrade - CCureIntegration is ", isInstalled.ToString());
             }
             else if (paramName == "victorPOS")
             {
                 LogHelper.log("victor Client ProductCode is ", victorProductCode);
-                if (installer[victorProductCode, "victorPOS"].ToString().Equals("msiInstallStateLocal"))
+                if (installer.FeatureState[victorProductCode, "victorPOS"].ToString().Equals("msiInstallStateLocal"))
                     isInstalled = true;
                 LogHelper.log("victor Client upgrade - victorPOS is ", isInstalled.ToString());
             }
@@ -1714,14 +1714,14 @@ namespace Dashboard.Models
             else if (paramName == "ULPCCure")
             {
                 LogHelper.log("Unified Language Pack ProductCode is ", ulpProductCode);
-                if (installer[ulpProductCode, "INSTALL_CCLIENT"].ToString().Equals("msiInstallStateLocal"))
+                if (installer.FeatureState[ulpProductCode, "INSTALL_CCLIENT"].ToString().Equals("msiInstallStateLocal"))
                     isInstalled = true;
                 LogHelper.log("Unified Language Pack ProductCode - ULPCCure is ", isInstalled.ToString());
             }
             else if (paramName == "ULPVictor")
             {
                 LogHelper.log("Unified Language Pack ProductCode is ", ulpProductCode);
-                if (installer[ulpProductCode, "INSTALL_VICTORCLIENT"].ToString().Equals("msiInstallStateLocal"))
+                if (installer.FeatureState[ulpProductCode, "INSTALL_VICTORCLIENT"].ToString().Equals("msiInstallStateLocal"))
                     isInstalled = true;
                 LogHelper.log("Unified Language Pack ProductCode - ULPVictor is ", isInstalled.ToString());
             }

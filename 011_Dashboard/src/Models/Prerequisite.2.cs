@@ -186,7 +186,7 @@ namespace Dashboard.Models
 
                         if (patch.PatchState == InstalledPatch.State.Installed)
                         {
-                            if (patch.PatchType == InstalledPatch.PatchTypes.S)
+                            if (patch.PatchType == InstalledPatch.Type.CU)
                             {
                                 // Takes the two characters after the last "CU". For example,
                                 // "Update CU05" gives "05". Fewer than two characters throws,

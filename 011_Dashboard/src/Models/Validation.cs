@@ -2268,7 +2268,7 @@ namespace Dashboard.Models
                         // Check to determine if the existing database is compatible with the Server type
                         try
                         {
-                            ServerTypes existingType = ValidationHelper.GetExistingServerType(out errorMessage);
+                            ServerTypes existingType = SqlHelper.GetServerType(out errorMessage);
                             if (!String.IsNullOrEmpty(errorMessage))
                                 returnVal = false;
                             else if (ParamComponents.ServerType != existingType)

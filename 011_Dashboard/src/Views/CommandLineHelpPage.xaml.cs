@@ -60,7 +60,7 @@ namespace Dashboard.Views
                             param.Name.ToString() == "EncryptionPassPhrase" ||
                             param.Name.ToString() == "VictorWebClientAdminPasswordReenter" ||
                             param.Name.ToString() == "VictorWebClientAdminPassword")
-                            param.Value = EncryptionHelper.EncryptText(param.Value);
+                            param.Value = SharedUtils.Helpers.EncryptionUtils.EncryptText(param.Value);
                         // RootFolder always takes the source directory, whatever was entered, and
                         // that value is stored back too.
                         if (param.Name.ToString() == "RootFolder")
@@ -79,7 +79,7 @@ namespace Dashboard.Views
                     // Global.EncryptionPassPhrase rather than from ParamComponents.
                     if (feature.Key == ComponentId.VictorApplicationServer)
                         helpstringbuilder += "-EncryptionPassPhrase:" +
-                                             EncryptionHelper.EncryptText(Global.EncryptionPassPhrase) + " ";
+                                             SharedUtils.Helpers.EncryptionUtils.EncryptText(Global.EncryptionPassPhrase) + " ";
                 }
             }
             else

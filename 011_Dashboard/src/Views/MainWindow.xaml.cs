@@ -163,7 +163,7 @@ namespace Dashboard.Views
                                 // keeps its encrypted text in the parameter. Every other password
                                 // parameter is overwritten with the decrypted text. Only the
                                 // parameter name is logged.
-                                string encryptedValue = EncryptionHelper.DecryptText(parameter.Value.ToString());
+                                string encryptedValue = SharedUtils.Helpers.EncryptionUtils.DecryptText(parameter.Value.ToString());
                                 LogHelper.log("CommandLineArguments ", "password detected: " + parameter.Name.ToString());
                                 if (parameter.Name.ToString() == "EncryptionPassPhrase")
                                 {
@@ -662,7 +662,7 @@ namespace Dashboard.Views
                     }
                     else if (Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.UpdateRepositoryOnly)
                     {
-                        string version = Helpers.VersionHelper.GetInstallerVersion(Path.Combine(Helpers.Global.DashboardFolder, "RenvenorIncrementUpdateRepoNVR.msi"));
+                        string version = Helpers.Global.GetInstallerVersion(Path.Combine(Helpers.Global.DashboardFolder, "RenvenorIncrementUpdateRepoNVR.msi"));
                         // Falls back to the built-in version when the installer file gives no
                         // version.
                         txtTitle.Text = !string.IsNullOrEmpty(version) ? "Update Repository " + version : "Update Repository " + VICTOR_VERSION_NUMBER;
@@ -670,13 +670,13 @@ namespace Dashboard.Views
                     }
                     else if (Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CamFirmRepositoryOnly)
                     {
-                        string version = Helpers.VersionHelper.GetInstallerVersion(Path.Combine(Helpers.Global.DashboardFolder, "TURIncrementalCamFirm.msi"));
+                        string version = Helpers.Global.GetInstallerVersion(Path.Combine(Helpers.Global.DashboardFolder, "TURIncrementalCamFirm.msi"));
                         txtTitle.Text = !string.IsNullOrEmpty(version) ? "Camera Firmware Repository " + version : "Camera Firmware Repository " + VICTOR_VERSION_NUMBER;
                         Title = !string.IsNullOrEmpty(version) ? "Camera Firmware Repository " + version : "Camera Firmware Repository " + VICTOR_VERSION_NUMBER;
                     }
                     else if (Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.ElectronClientOnly)
                     {
-                        string version = Helpers.VersionHelper.GetInstallerVersion(Path.Combine(Helpers.Global.DashboardFolder, "C-CURE-Setup.exe"));
+                        string version = Helpers.Global.GetInstallerVersion(Path.Combine(Helpers.Global.DashboardFolder, "C-CURE-Setup.exe"));
                         txtTitle.Text = !string.IsNullOrEmpty(version) ? "C-CURE " + version : "C-CURE " + VICTOR_VERSION_NUMBER;
                         Title = !string.IsNullOrEmpty(version) ? "C-CURE " + version : "C-CURE " + VICTOR_VERSION_NUMBER;
                     }

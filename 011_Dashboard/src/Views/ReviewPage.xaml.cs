@@ -986,7 +986,7 @@ namespace Dashboard.Views
                 });
 
                 //Configuration Is Valid will check everything in configuration and pull in all validation check ins higher up (such as reviewpage)
-                configIsValid = configuration.ConfigurationIsValid(out errorMessage);
+                configIsValid = configuration.ConfigurationIsValid(out errorMessage, false);
             }, cancelToken).ContinueWith((Task task) =>
             {
                 // ContinueWith without options runs whether the task above succeeded or threw.

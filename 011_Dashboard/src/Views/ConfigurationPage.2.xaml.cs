@@ -27,7 +27,7 @@ namespace Dashboard.Views
         private void SetUIFromParameters()
         {
             // Get the web client branded name
-            configVictorWebClientBrandName.Text = ParamComponents.GetVictorWebClientUpgradeValues("ClientName", "victor") + " " + Resources.WebClient;
+            configVictorWebClientBrandName.Text = ParamComponents.GetVictorWebClientUpgradeValues("ClientName", "victor") + " " + Properties.Resources.WebClient;
             // RenvenorInstallDirectory
             this.txtInstallSource.Text = Global.RootFolder;
             // If any selected feature is 32-bit, the first install directory entry of any platform
@@ -392,13 +392,13 @@ namespace Dashboard.Views
                 if (IsUpgrade())
                 {
                     this.txtInstallFolder.IsEnabled = false;
-                    this.txtPleaseSelect.Text = Resources.InstallLocation;
+                    this.txtPleaseSelect.Text = Properties.Resources.InstallLocation;
                     btnRenvenorFolderSelect.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
                     this.txtInstallFolder.IsEnabled = true;
-                    this.txtPleaseSelect.Text = Resources.InstallLocation;
+                    this.txtPleaseSelect.Text = Properties.Resources.InstallLocation;
                     btnRenvenorFolderSelect.Visibility = Visibility.Visible;
                 }
 

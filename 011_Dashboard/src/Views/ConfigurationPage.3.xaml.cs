@@ -36,7 +36,7 @@ namespace Dashboard.Views
             errorComponentId = ComponentId.VictorApplicationServer;
             var isValid = true;
             errorMessage = string.Empty;
-            var validator = new Validation();
+            var validator = new Models.Validation();
             if (isValid)
             {
                 string installDrive = null;

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Microsoft.Web.Administration;
 using DirectoryEntry = System.DirectoryServices.DirectoryEntry;
 using Dashboard;
 using Dashboard.Models;
@@ -290,7 +289,7 @@ namespace Dashboard.Views
                 eStrengthCategory category = eStrengthCategory.Weak;
                 int num = PassphraseStrengthCalc.CalculateStregnth(this.tbPassphrase.Password, out category, 8);
                 // Example: a score of 42 shows the resource label followed by "42".
-                this.lbPassphraseStrengthValue.Text = string.Format("{0} {1}", (object)Resources.PassphraseStrengthValue, (object)num);
+                this.lbPassphraseStrengthValue.Text = string.Format("{0} {1}", (object)Properties.Resources.PassphraseStrengthValue, (object)num);
                 this.lbPassphraseStrengthName.Text = category.ToString();
             }
 		}

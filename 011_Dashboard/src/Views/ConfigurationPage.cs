@@ -18,7 +18,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Linq;
-using Microsoft.Web.Administration;
 
 namespace Dashboard.Views
 {
@@ -37,7 +36,7 @@ namespace Dashboard.Views
         private void CreateSqlServerBrowseOption()
         {
             cmbSqlServers.Items.Clear();
-            cmbSqlServers.Items.Add("< " + Resources.Browse + " ...>");
+            cmbSqlServers.Items.Add("< " + Properties.Resources.Browse + " ...>");
             // The default Express instance name is built from the local machine, e.g.
             // "HOST01\SQLEXPRESS".
             txtSqlServerExpressName.Text = Environment.MachineName + "\\SQLEXPRESS"; ;
@@ -156,7 +155,7 @@ namespace Dashboard.Views
             // no spinner to clean up, and the buttons are re-enabled right away.
             if (!WritableHelper.IsWritableDir(installPath))
             {
-                txtErrorMessage.Text = Resources.InstallLocationValidation;
+                txtErrorMessage.Text = Properties.Resources.InstallLocationValidation;
                 txtErrorMessage.Visibility = Visibility.Visible;
                 
                 btnNext.IsEnabled = true;
@@ -180,7 +179,7 @@ namespace Dashboard.Views
                     {
                         Application.Current.Dispatcher.Invoke(() =>
                         {
-                            txtErrorMessage.Text = Resources.ValidatingConfig;
+                            txtErrorMessage.Text = Properties.Resources.ValidatingConfig;
                             txtErrorMessage.Visibility = Visibility.Visible;
                             spinner.Visibility = Visibility.Visible;
                             spinner.Spin = true;

@@ -59,7 +59,7 @@ namespace Dashboard.Views {
         /// keeps whatever template it already had.
         /// </summary>
         private void CheckUserInputrequired() {
-            var validation = new Validation();
+            var validation = new Models.Validation();
             foreach (var selectedFeature in
                 DashboardComponents.Features.Where(feature => feature.Value.IsSelectedForInstall)) {
                 if (validation.FeatureRequiresUserInput(selectedFeature.Value.ComponentID)) {

@@ -1,6 +1,7 @@
 // Stand-in for the COM interop library "WindowsInstaller" (the Windows Installer automation
 // object), which no package registry serves. Only the members the dashboard calls, done through
 // DTF (Microsoft.Deployment.WindowsInstaller), which calls msi.dll.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Deployment.WindowsInstaller;
@@ -38,9 +39,9 @@ namespace WindowsInstaller
     public class Installer
     {
         /// <summary>
-        /// Product codes of every installed or advertised product.
+        /// Product codes of every installed or advertised product, read as they are enumerated.
         /// </summary>
-        public IList<string> Products => ProductInstallation.GetProducts(null, null, UserContexts.All).Select(p => p.ProductCode).ToList();
+        public IEnumerable<string> Products => ProductInstallation.GetProducts(null, null, UserContexts.All).Select(p => p.ProductCode);
 
         /// <summary>
         /// FeatureState[productCode, featureName].
@@ -55,7 +56,19 @@ namespace WindowsInstaller
 
     public class FeatureStates
     {
-        public MsiInstallState this[string product, string feature] => (MsiInstallState)(int)new FeatureInstallation(feature, product).State;
+        /// <summary>
+        /// A product code that is no GUID gives InvalidArg, as MsiQueryFeatureState does.
+        /// </summary>
+        public MsiInstallState this[string product, string feature]
+        {
+            get
+            {
+                Guid code;
+                if (!Guid.TryParse(product, out code))
+                    return MsiInstallState.msiInstallStateInvalidArg;
+                return (MsiInstallState)(int)new FeatureInstallation(feature, product).State;
+            }
+        }
     }
 
     public class Database

@@ -2993,8 +2993,8 @@ DashboardConfigManager(null, true);
         /// </summary>
         public static string GetULPAddLocalValue()
         {
-            bool CCURE = OptionIsInstalled("INSTALL_CCLIENT");
-            bool VICTOR = OptionIsInstalled("INSTALL_VICTORCLIENT");
+            bool CCURE = OptionIsInstalled("ULPCCure");
+            bool VICTOR = OptionIsInstalled("ULPVictor");
             if (CCURE && VICTOR)
                 return "INSTALL_SERVER,INSTALL_CCLIENT,INSTALL_VICTORCLIENT";
             else if (CCURE)

@@ -1,0 +1,73 @@
+using System;
+using Dashboard.Helpers;
+using Dashboard.Models;
+using Xunit;
+
+namespace Dashboard.Tests
+{
+    public class RuleTests
+    {
+        public RuleTests()
+        {
+            // The component list behind IsoHelper reads the culture's language (Windows never runs invariant).
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+        }
+
+        [Theory]
+        [InlineData("Ab1!xyz", 0, eStrengthCategory.Weak)]
+        [InlineData("abcdefgh", 8, eStrengthCategory.Weak)]
+        [InlineData("Tr0ub4dor&3xyz", 100, eStrengthCategory.Strong)]
+        public void PassphraseStrength(string phrase, int score, eStrengthCategory category)
+        {
+            Assert.Equal(score, PassphraseStrengthCalc.CalculateStregnth(phrase, out var found, 8));
+            Assert.Equal(category, found);
+        }
+
+        [Theory]
+        [InlineData("3.1", "3.1.0.0")]
+        [InlineData("5.4.2", "5.4.2.0")]
+        [InlineData("5.4.2.77", "5.4.2.77")]
+        public void VersionsArePaddedWithZeros(string text, string expected)
+        {
+            Assert.Equal(Version.Parse(expected), VersionParser.Parse(text));
+            Assert.True(VersionParser.Parse(text) >= Version.Parse(expected));
+        }
+
+        [Fact]
+        public void UnparsableVersionIsRefused()
+        {
+            Assert.False(VersionParser.TryParse("v5", out var version));
+            Assert.Null(version);
+        }
+
+        [Theory]
+        [InlineData("8.2", "4.4.2")]
+        [InlineData("10.0", "4.6")]
+        [InlineData("7.9", "")]
+        public void BrandingVersion(string version, string expected)
+        {
+            Assert.Equal(expected, IsoHelper.GetVictorBrandingVersion(Version.Parse(version)));
+        }
+
+        [Theory]
+        [InlineData("::1", "[::1]")]
+        [InlineData(@"fe80::1\SQLEXPRESS", @"[fe80::1]\SQLEXPRESS")]
+        [InlineData(@"[::1]\SQLEXPRESS", @"[::1]\SQLEXPRESS")]
+        [InlineData("192.168.0.5", "192.168.0.5")]
+        [InlineData(@"HOST01\SQLEXPRESS", @"HOST01\SQLEXPRESS")]
+        public void IPv6ServerNamesAreBracketed(string name, string expected)
+        {
+            Assert.Equal(expected, name.WrapNameInBracketsIfIPV6());
+        }
+
+        [Theory]
+        [InlineData("ALTER DATABASE [ACVSCore] SET MULTI_USER", true)]
+        [InlineData("UPDATE t SET Value = 'a;b' WHERE Name = 'it''s'", true)]
+        [InlineData("SELECT 1; DROP DATABASE ACVSCore", false)]
+        [InlineData("UPDATE t SET Value = 'x'; DROP TABLE t --'", false)]
+        public void QueryCheckRefusesASecondStatement(string sql, bool valid)
+        {
+            Assert.Equal(valid, VulnerabilityHelper.IsQueryValid(sql));
+        }
+    }
+}

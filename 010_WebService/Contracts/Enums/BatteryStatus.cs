@@ -1,0 +1,10 @@
+namespace WebService.Contracts.Enums
+{
+    public enum BatteryStatus
+    {
+        Unknown,
+        NotCharging,
+        Charging,
+        Charged
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebService.Contracts.Enums
+{
+    public enum DeviceErrorCode
+    {
+        Unknown
+    }
+}

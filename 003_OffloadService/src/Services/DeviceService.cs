@@ -832,7 +832,7 @@ namespace OffloadService.Services
                     // that it escapes the whole offload instead of quarantining. The device file
                     // and its database entry are then left untouched, and the finally block still
                     // removes the local pulled copy.
-                    if (ex is OffloadService.Exceptions.TranscodeException transcodeException && transcodeException.PlatformError == PlatformError.OutOfSpace)
+                    if (ex is OffloadService.Exceptions.TranscodeException transcodeException && transcodeException.PlatformError == PlatformError.ePlatformError_NoSpace)
                         throw new IOException(@"There is no space left on the host machine disk", transcodeException);
 
                     _logger.LogWarning(EventIds.FileTranscodeError, ex, "File {fileName} could not be transcoded for device {serialNumber}; moving it to quarantine", recording.FileName, device.Serial);

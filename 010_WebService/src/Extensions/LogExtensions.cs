@@ -51,6 +51,10 @@ namespace WebService.Extensions
 			self.LogDebug (EventIds.RequestReceived, message, controller.HttpContext.Connection.RemoteIpAddress);
 		}
 
+		public static void LogRequest (this ControllerBase controller, ILogger self) => self.LogRequest (controller);
+
+		public static void LogRequest (this ControllerBase controller, ILogger self, string message, params object[] args) => self.LogRequest (controller, message, args);
+
 		public static void LogRequest (this ILogger self, ControllerBase controller, string message, params object[] args)
 		{
 			var message2 = $"{controller.Request.Method} {controller.Request.Path.Value}\n" +

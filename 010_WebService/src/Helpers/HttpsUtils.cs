@@ -47,7 +47,9 @@ namespace WebService.Helpers
 				var now = DateTimeOffset.Now;
 				var certificate = request.CreateSelfSigned(now, now.AddMonths(monthLifespan));
 
-				certificate.FriendlyName = friendlyName;
+				// FriendlyName can only be set on Windows
+				if (OperatingSystem.IsWindows ())
+					certificate.FriendlyName = friendlyName;
 				// Export and re-import so the private key lives in the machine key set, stays
 				// exportable and is persisted. It must still exist after the key object is
 				// disposed and once the certificate is added to a store.

@@ -62,7 +62,7 @@ namespace WebService.Tests
                 "--WebServiceOptions:HttpAuthMode=None", $"--WebServiceOptions:HttpChecksum={Checksum}",
                 $"--OffloadServiceOptions:FileWatchFolder={Watch}", $"--OffloadServiceOptions:QuarantineLocation={Quarantine}",
                 "--OffloadServiceOptions:UpdateInterval=00:00:00.5", "--OffloadServiceOptions:CancellationCheckInterval=00:00:00.2",
-                "--OffloadServiceOptions:DetectInterval=00:00:00.5", "--OffloadServiceOptions:SyncTimezone=false"
+                "--OffloadServiceOptions:DetectInterval=00:00:00.5"
             };
             foreach (var arg in defaults)
                 info.ArgumentList.Add(arg);

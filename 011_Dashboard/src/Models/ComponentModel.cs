@@ -1,7 +1,6 @@
 namespace Dashboard.Models
 {
     using Dashboard.Helpers;
-    using Enums;
     using Microsoft.Win32;
     using Microsoft.Web.Administration;
     using System;
@@ -19,7 +18,6 @@ namespace Dashboard.Models
     using System.Diagnostics;
     using System.Security.AccessControl;
     using System.Security.Principal;
-    using ACVS.Enterprise.Common.EncryptionUtilities;
     using System.Data.SqlClient;
     using System.Linq;
     using System.Runtime.InteropServices;
@@ -339,11 +337,11 @@ namespace Dashboard.Models
             // the exe.
             if (InstallFullFileName.EndsWith("vWCSetup.exe", StringComparison.InvariantCultureIgnoreCase))
             {
-                _versionOnInstallMedia = VersionParser.Parse(VersionHelper.GetInstallerVersion(Path.Combine(Path.GetDirectoryName(InstallFullFileName), "victorWeb.msi")));
+                _versionOnInstallMedia = VersionParser.Parse(Global.GetInstallerVersion(Path.Combine(Path.GetDirectoryName(InstallFullFileName), "victorWeb.msi")));
             }
             else
             {
-                _versionOnInstallMedia = VersionParser.Parse(VersionHelper.GetInstallerVersion(InstallFullFileName));
+                _versionOnInstallMedia = VersionParser.Parse(Global.GetInstallerVersion(InstallFullFileName));
             }
 
         }

@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using ACVS.Enterprise.UpdateUtils;
-using ACVS.Enterprise.UpdateUtils.UpdaterUtils;
 using Dashboard.Helpers;
 using Dashboard.Models;
 using Dashboard.Views.UserControls;
@@ -38,7 +36,7 @@ namespace Dashboard.Views
             errorComponentId = ComponentId.VictorApplicationServer;
             var isValid = true;
             errorMessage = string.Empty;
-            var validator = new Validation();
+            var validator = new Models.Validation();
             if (isValid)
             {
                 string installDrive = null;

@@ -195,7 +195,7 @@ namespace BodyWornCamera.Web
                                                             }
 
                                                         }
-                                                        else if (camera.State == Camera.CameraState.Assigned || camera.State == Camera.CameraState.Unassigned || camera.State == Camera.CameraState.Offload)
+                                                        else if (camera.State == Camera.CameraState.Assigned || camera.State == Camera.CameraState.Unassigned || camera.State == Camera.CameraState.Offload || camera.State == Camera.CameraState.Charging)
                                                         {
                                                             var settingsFromDevice = httpClient.GetAsync("https://" + offloadServer.Value + "/api/dock_controller/v1/encoder_config?device_id=" + current.device_id, cancellationToken).Result;
                                                             if (settingsFromDevice.IsSuccessStatusCode)

@@ -2,11 +2,12 @@ using System.Net;
 using System.Text.RegularExpressions;
 using BodyWornCamera.DAL;
 using Microsoft.EntityFrameworkCore;
+using WebService.Tests;
 using Xunit;
 
 namespace BodyWornCamera.Web.Tests
 {
-    /// <summary>The jobs of the camera web that reach the dock controller.</summary>
+    /// <summary>The jobs of the camera web that reach the dock controller, with cameras docked there over adb.</summary>
     [Collection("web")]
     public class DockTests
     {
@@ -15,17 +16,22 @@ namespace BodyWornCamera.Web.Tests
         public DockTests(WebProgram web)
         {
             this.web = web;
+            Output = () => web.Output.ToString();
         }
 
         private static FormUrlEncodedContent Form(params (string Name, string Value)[] fields) => new FormUrlEncodedContent(fields.Select(x => new KeyValuePair<string, string>(x.Name, x.Value)));
 
+        private static Func<string> Output;
+
         private static Camera WaitForCamera(string cameraID, Func<Camera, bool> condition)
         {
-            for (var i = 0; i < 100; i++)
+            string last = "";
+            for (var i = 0; i < 300; i++)
             {
                 using (var db = new Entities())
                 {
                     var camera = db.Cameras.Include(x => x.User).Include(x => x.Setting).AsNoTracking().FirstOrDefault(x => x.CameraID == cameraID);
+                    last = camera == null ? "none" : camera.State + " " + camera.BatteryLevel;
                     if (camera != null && condition(camera))
                     {
                         return camera;
@@ -33,83 +39,82 @@ namespace BodyWornCamera.Web.Tests
                 }
                 Thread.Sleep(100);
             }
-            throw new TimeoutException(cameraID);
+            throw new TimeoutException(cameraID + " " + last + "\n" + Output?.Invoke());
         }
 
-        private string WaitForPost(string start)
+        /// <summary>
+        /// Docks a camera at the dock controller and waits until the camera web has it docked and unassigned
+        /// after its offload (a poll that sees the offload end unassigns the camera).
+        /// </summary>
+        private string DockCamera(string serial)
         {
-            for (var i = 0; i < 100; i++)
-            {
-                var post = web.Dock.Received.FirstOrDefault(x => x.StartsWith(start));
-                if (post != null)
-                {
-                    return post;
-                }
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException(start);
+            var folder = TestCameras.DockAdbCamera(web.Dock, serial);
+            Assert.True(DockControllerProcess.WaitUntilAsync(() => Task.FromResult((string)web.DockEncoder(serial)?["status"] == "Ready")).Result, web.Dock.Output);
+            Thread.Sleep(2500);
+            WaitForCamera(serial, x => x.State == Camera.CameraState.Docked);
+            return folder;
         }
 
-        private void Dock(string deviceId, bool docked, int battery, string wearer = "")
+        private async Task<int> AddWearer(HttpClient admin, string first, string last, string email)
         {
-            web.Dock.Encoders = "{\"encoders\":[{\"device_id\":\"" + deviceId + "\",\"is_docked\":" + docked.ToString().ToLower() + ",\"battery\":" + battery + ",\"status\":\"Ready\",\"wearer_name\":\"" + wearer + "\"}]}";
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/AddUser", Form(("FirstName", first), ("LastName", last), ("Email", email), ("Password", "pw"), ("UserType", "User")))).StatusCode);
+            using var db = new Entities();
+            return db.Users.Single(x => x.Username == email).Id;
         }
 
         [Fact]
         public void Poller_AddsTheDockedCamerasWithTheirBattery_AndFollowsTheirState()
         {
-            Dock("BW600-POLL", true, 80);
-            var camera = WaitForCamera("BW600-POLL", x => x.BatteryLevel == 80);
-            Assert.Equal((Camera.CameraState.Docked, "Default"), (camera.State, camera.Setting != null ? "Default" : null));
-            Dock("BW600-POLL", true, 30);
-            WaitForCamera("BW600-POLL", x => x.BatteryLevel == 30 && x.State == Camera.CameraState.Charging);
-            Dock("BW600-POLL", false, 30);
-            WaitForCamera("BW600-POLL", x => x.State == Camera.CameraState.Unassigned);
+            var folder = TestCameras.DockAdbCamera(web.Dock, "BW600W0001");
+            File.WriteAllText(Path.Combine(folder, ".battery"), "80");
+            var camera = WaitForCamera("BW600W0001", x => x.BatteryLevel == 80 && x.State == Camera.CameraState.Docked);
+            Assert.NotNull(camera.Setting);
+            File.WriteAllText(Path.Combine(folder, ".battery"), "30");
+            WaitForCamera("BW600W0001", x => x.BatteryLevel == 30 && x.State == Camera.CameraState.Charging);
+            Directory.Delete(folder, true);
+            WaitForCamera("BW600W0001", x => x.State == Camera.CameraState.Unassigned);
         }
 
         [Fact]
         public async Task AWearerTakesAnAvailableCamera_AndTheDockControllerGetsTheWearer()
         {
             var admin = web.LoggedIn("admin", web.AdminPassword);
-            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/AddUser", Form(("FirstName", "Ada"), ("LastName", "Assigned"), ("Email", "ada@example.test"), ("Password", "ada-pw"), ("UserType", "User")))).StatusCode);
-            Dock("BW600-ASSIGN", true, 95);
-            WaitForCamera("BW600-ASSIGN", x => x.State == Camera.CameraState.Active);
-
-            var wearer = web.LoggedIn("ada@example.test", "ada-pw");
-            int userId;
+            var userId = await AddWearer(admin, "Ada", "Assigned", "ada@example.test");
+            DockCamera("BW600W0002");
             using (var db = new Entities())
             {
-                userId = db.Users.Single(x => x.Username == "ada@example.test").Id;
+                // the docked camera is the only one available
+                db.Cameras.Where(x => x.CameraID != "BW600W0002" && x.State == Camera.CameraState.Active).ExecuteUpdate(x => x.SetProperty(c => c.State, Camera.CameraState.Charging));
             }
+
+            var wearer = web.LoggedIn("ada@example.test", "pw");
             var offer = await (await wearer.GetAsync("Camera/GetAvailableCamera?UserID=" + userId)).Content.ReadAsStringAsync();
+            Assert.Contains("camera <b>BW600W0002</b> is available", offer);
             var cameraId = Regex.Match(offer, "name=\"CameraID\" value=\"(\\d+)\"").Groups[1].Value;
             Assert.Equal(HttpStatusCode.OK, (await wearer.PostAsync("Camera/AssignCamera", Form(("UserID", userId.ToString()), ("CameraID", cameraId)))).StatusCode);
-            using (var db = new Entities())
-            {
-                var camera = db.Cameras.Include(x => x.User).Single(x => x.Id == int.Parse(cameraId));
-                Assert.Equal(("ada@example.test", Camera.CameraState.ActiveAndBusy), (camera.User.Username, camera.State));
-                Assert.Contains("\"wearer_name\":\"Ada Assigned\"", WaitForPost("wearer {\"device_id\":\"" + camera.CameraID + "\""));
-            }
+            Assert.Equal("ada@example.test", WaitForCamera("BW600W0002", x => x.State == Camera.CameraState.ActiveAndBusy).User.Username);
+            Assert.True(await DockControllerProcess.WaitUntilAsync(() => Task.FromResult((string)web.DockEncoder("BW600W0002")["wearer_name"] == "Ada Assigned")), web.Output.ToString());
         }
 
         [Fact]
         public async Task CheckOut_GivesTheCameraToTheUserNamed_AndTellsTheDockController()
         {
             var admin = web.LoggedIn("admin", web.AdminPassword);
-            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/AddUser", Form(("FirstName", "Otto"), ("LastName", "Out"), ("Email", "otto@example.test"), ("Password", "otto-pw"), ("UserType", "User")))).StatusCode);
+            await AddWearer(admin, "Otto", "Out", "otto@example.test");
+            DockCamera("BW600W0003");
+            int id;
             using (var db = new Entities())
             {
-                db.Cameras.Add(new Camera { Id = 700, CameraID = "BW600-OUT", Name = "Out camera", State = Camera.CameraState.Docked, Setting = new Setting() });
-                db.SaveChanges();
+                id = db.Cameras.Single(x => x.CameraID == "BW600W0003").Id;
             }
-            Assert.Contains("Check out camera Out camera", await (await admin.GetAsync("Camera/CheckOutCamera/700")).Content.ReadAsStringAsync());
-            var unknown = await admin.PostAsync("Camera/CheckOutCamera", Form(("Username", "nobody"), ("CameraID", "700")));
+            Assert.Contains("Check out camera BW600W0003", await (await admin.GetAsync("Camera/CheckOutCamera/" + id)).Content.ReadAsStringAsync());
+            var unknown = await admin.PostAsync("Camera/CheckOutCamera", Form(("Username", "nobody"), ("CameraID", id.ToString())));
             Assert.Equal((HttpStatusCode.NotFound, "User not found."), (unknown.StatusCode, await unknown.Content.ReadAsStringAsync()));
 
-            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("Camera/CheckOutCamera", Form(("Username", "OTTO@example.test"), ("CameraID", "700")))).StatusCode);
-            Assert.Equal("otto@example.test", WaitForCamera("BW600-OUT", x => x.State == Camera.CameraState.ActiveAndBusy).User.Username);
-            Assert.Contains("\"wearer_name\":\"Otto Out\"", WaitForPost("wearer {\"device_id\":\"BW600-OUT\""));
-            Assert.Contains("Out camera", await (await admin.GetAsync("Camera/CamerasFiltered?filter=checkedout")).Content.ReadAsStringAsync());
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("Camera/CheckOutCamera", Form(("Username", "OTTO@example.test"), ("CameraID", id.ToString())))).StatusCode);
+            Assert.Equal("otto@example.test", WaitForCamera("BW600W0003", x => x.State == Camera.CameraState.ActiveAndBusy).User.Username);
+            Assert.True(await DockControllerProcess.WaitUntilAsync(() => Task.FromResult((string)web.DockEncoder("BW600W0003")["wearer_name"] == "Otto Out")), web.Output.ToString());
+            Assert.Contains("BW600W0003", await (await admin.GetAsync("Camera/CamerasFiltered?filter=checkedout")).Content.ReadAsStringAsync());
         }
 
         [Fact]
@@ -117,14 +122,18 @@ namespace BodyWornCamera.Web.Tests
         {
             var admin = web.LoggedIn("admin", web.AdminPassword);
             Assert.Contains("type=\"file\"", await (await admin.GetAsync("User/Firmware")).Content.ReadAsStringAsync());
+            var folder = DockCamera("BW600W0004");
             using (var db = new Entities())
             {
-                db.Cameras.Add(new Camera { Id = 600, CameraID = "BW600-FW", Name = "Firmware camera", Setting = new Setting() });
-                db.SaveChanges();
+                // every camera that the camera web knows is one docked at the dock controller
+                db.Cameras.Where(x => !x.CameraID.StartsWith("BW600W")).ExecuteDelete();
             }
-            var upload = new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 80, 75, 3, 4 }), "apkFile", "encoder.apk" } };
-            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/FirmwareUpload", upload)).StatusCode);
-            Assert.Contains("encoder.apk", WaitForPost("install_package?deviceId=BW600-FW "));
+            var apk = TestCameras.CreateApk("com.beltevia.androidencoder", 21, "2.1.0");
+            var upload = new MultipartFormDataContent { { new ByteArrayContent(apk), "apkFile", "encoder.apk" } };
+            var response = await admin.PostAsync("User/FirmwareUpload", upload);
+            Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
+            var installed = Path.Combine(folder, "data", "app", "com.beltevia.androidencoder", "base.apk");
+            Assert.True(await DockControllerProcess.WaitUntilAsync(() => Task.FromResult(File.Exists(installed) && File.ReadAllBytes(installed).SequenceEqual(apk))), web.Dock.Output);
         }
     }
 }

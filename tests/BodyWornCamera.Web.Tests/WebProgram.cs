@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using BodyWornCamera.DAL;
+using WebService.Tests;
 using Xunit;
 
 namespace BodyWornCamera.Web.Tests
@@ -17,12 +18,14 @@ namespace BodyWornCamera.Web.Tests
         public readonly string ApiPassword = Guid.NewGuid().ToString("N");
         public readonly string Url;
         public readonly StringBuilder Output = new StringBuilder();
-        public readonly DockController Dock = new DockController();
+        public readonly DockControllerProcess Dock = new DockControllerProcess();
+        public readonly int DockHttpsPort = FreePort();
         private readonly Process process;
 
         public WebProgram()
         {
             File.Delete(Entities.DatabasePath);
+            Assert.True(Dock.StartAsync("--WebServiceOptions:HttpAuthMode=Digest", "--HttpServer:Endpoints:Https:Port=" + DockHttpsPort).Result, Dock.Output);
             Url = "https://127.0.0.1:" + FreePort() + "/";
             var start = new ProcessStartInfo("dotnet", "BodyWornCamera.Web.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, RedirectStandardError = true };
             start.Environment["BWCKioskURL"] = Url.TrimEnd('/');
@@ -31,8 +34,8 @@ namespace BodyWornCamera.Web.Tests
             start.Environment["BWC_VideoEdgePassword"] = ApiPassword;
             start.Environment["BWC_ZenbeVoServer"] = "localhost:9000";
             start.Environment["BWC_ChargingBattery"] = "50";
-            start.Environment["BWC_OffloadServer"] = Dock.Address;
-            start.Environment["BWC_OffloadServerPassword"] = Dock.Password;
+            start.Environment["BWC_OffloadServer"] = "127.0.0.1:" + DockHttpsPort;
+            start.Environment["BWC_OffloadServerPassword"] = DockControllerProcess.Password;
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
             process.ErrorDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
@@ -66,6 +69,14 @@ namespace BodyWornCamera.Web.Tests
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes(basicUser + ":" + basicPassword)));
             }
             return client;
+        }
+
+        /// <summary>The dock controller's view of a camera (its HTTP endpoint, with Digest credentials).</summary>
+        public System.Text.Json.Nodes.JsonNode DockEncoder(string deviceId)
+        {
+            using var client = new HttpClient(new HttpClientHandler { Credentials = new NetworkCredential("admin", DockControllerProcess.Password) });
+            var encoders = System.Text.Json.Nodes.JsonNode.Parse(client.GetStringAsync($"http://127.0.0.1:{Dock.HttpPort}/api/dock_controller/v1/encoders").Result);
+            return encoders["encoders"].AsArray().FirstOrDefault(x => (string)x["device_id"] == deviceId);
         }
 
         /// <summary>A client logged in through the login page.</summary>

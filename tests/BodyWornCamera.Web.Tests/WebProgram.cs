@@ -16,17 +16,29 @@ namespace BodyWornCamera.Web.Tests
     {
         public readonly string AdminPassword = Guid.NewGuid().ToString("N");
         public readonly string ApiPassword = Guid.NewGuid().ToString("N");
-        public readonly string Url;
+        public readonly string Url = "https://127.0.0.1:" + FreePort() + "/";
         public readonly StringBuilder Output = new StringBuilder();
         public readonly DockControllerProcess Dock = new DockControllerProcess();
         public readonly int DockHttpsPort = FreePort();
-        private readonly Process process;
+        private Process process;
 
         public WebProgram()
         {
+            try
+            {
+                Start();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        private void Start()
+        {
             File.Delete(Entities.DatabasePath);
             Assert.True(Dock.StartAsync("--WebServiceOptions:HttpAuthMode=Digest", "--HttpServer:Endpoints:Https:Port=" + DockHttpsPort).Result, Dock.Output);
-            Url = "https://127.0.0.1:" + FreePort() + "/";
             var start = new ProcessStartInfo("dotnet", "BodyWornCamera.Web.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, RedirectStandardError = true };
             start.Environment["BWCKioskURL"] = Url.TrimEnd('/');
             start.Environment["BWC_AdminPassword"] = AdminPassword;
@@ -90,8 +102,8 @@ namespace BodyWornCamera.Web.Tests
 
         public void Dispose()
         {
-            process.Kill(true);
-            process.WaitForExit();
+            process?.Kill(true);
+            process?.WaitForExit();
             Dock.Dispose();
         }
     }

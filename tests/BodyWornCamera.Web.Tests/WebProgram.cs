@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using BodyWornCamera.DAL;
 using WebService.Tests;
@@ -16,10 +15,10 @@ namespace BodyWornCamera.Web.Tests
     {
         public readonly string AdminPassword = Guid.NewGuid().ToString("N");
         public readonly string ApiPassword = Guid.NewGuid().ToString("N");
-        public readonly string Url = "https://127.0.0.1:" + FreePort() + "/";
+        public readonly string Url = "https://127.0.0.1:" + DockControllerProcess.FreePort() + "/";
         public readonly StringBuilder Output = new StringBuilder();
         public readonly DockControllerProcess Dock = new DockControllerProcess();
-        public readonly int DockHttpsPort = FreePort();
+        public readonly int DockHttpsPort = DockControllerProcess.FreePort();
         private Process process;
 
         public WebProgram()
@@ -61,27 +60,6 @@ namespace BodyWornCamera.Web.Tests
             Assert.Contains("Now listening on: " + Url.TrimEnd('/'), Output.ToString());
             // the first request that reads the database waits for it to be made
             Assert.Equal(HttpStatusCode.OK, Client("nvr", ApiPassword).GetAsync("api/venvr/v1/list_info").Result.StatusCode);
-        }
-
-        /// <summary>A free port below the range that outgoing connections take theirs from, so that none takes it before the server.</summary>
-        public static int FreePort()
-        {
-            while (true)
-            {
-                var listener = new TcpListener(IPAddress.Loopback, Random.Shared.Next(20000, 32000));
-                try
-                {
-                    listener.Start();
-                    return ((IPEndPoint)listener.LocalEndpoint).Port;
-                }
-                catch (SocketException)
-                {
-                }
-                finally
-                {
-                    listener.Stop();
-                }
-            }
         }
 
         /// <summary>A client of the web: with a cookie jar, no redirects followed, its own certificate accepted.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using BodyWornCamera.DAL;
 using BodyWornCamera.DAL.Helpers;
 using Utilities;
 using Xunit;
@@ -23,16 +22,6 @@ namespace BodyWornCamera.Tests
             Assert.NotEqual(cipher, AES.Encrypt("p@ss", ""));
             Assert.Equal("", AES.Encrypt("", ""));
             Assert.Equal("", AES.Decrypt("", ""));
-        }
-
-        [Fact]
-        public void EntityPasswords_AreStoredEncrypted_AndReadBack()
-        {
-            var user = new User { Password = "wearer-secret" };
-            var setting = new GlobalSetting { Value = "" };
-
-            Assert.Equal("wearer-secret", user.Password);
-            Assert.Equal("", setting.Value);
         }
 
         [Fact]

@@ -18,8 +18,7 @@ namespace Microsoft.Web.Administration
         Starting = 0,
         Started = 1,
         Stopping = 2,
-        Stopped = 3,
-        Unknown = 4
+        Stopped = 3
     }
 
     public enum ProcessModelIdentityType

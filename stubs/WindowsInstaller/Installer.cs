@@ -10,11 +10,7 @@ namespace WindowsInstaller
 {
     public enum MsiOpenDatabaseMode
     {
-        msiOpenDatabaseModeReadOnly = 0,
-        msiOpenDatabaseModeTransact = 1,
-        msiOpenDatabaseModeDirect = 2,
-        msiOpenDatabaseModeCreate = 3,
-        msiOpenDatabaseModeCreateDirect = 4
+        msiOpenDatabaseModeReadOnly = 0
     }
 
     /// <summary>

@@ -30,7 +30,6 @@ namespace Dashboard.Tests
         public void VersionsArePaddedWithZeros(string text, string expected)
         {
             Assert.Equal(Version.Parse(expected), VersionParser.Parse(text));
-            Assert.True(VersionParser.Parse(text) >= Version.Parse(expected));
         }
 
         [Fact]

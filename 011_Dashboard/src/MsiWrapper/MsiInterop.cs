@@ -39,16 +39,8 @@ namespace Dashboard.MsiWrapper
     [Flags]
     public enum MsiInstallUILevel : uint
     {
-        NoChange = 0,
-        Default = 1,
         None = 2,
-        Basic = 3,
-        Reduced = 4,
-        Full = 5,
-        HideCancel = 0x20,
-        ShowProgress = 0x40,
-        EndDialog = 0x80,
-        SourceResOnly = 0x100
+        ShowProgress = 0x40
     }
 
     /// <summary>
@@ -74,7 +66,6 @@ namespace Dashboard.MsiWrapper
         Terminate = 1 << 13,
         ShowDialog = 1 << 14,
         Verbose = Initialize,
-        ExtraDebug = Terminate,
         /// <summary>
         /// Every message that an external UI shows.
         /// </summary>
@@ -88,8 +79,7 @@ namespace Dashboard.MsiWrapper
     [Flags]
     public enum MsiLogAttribute : uint
     {
-        Append = 1,
-        FlushEachLine = 2
+        Append = 1
     }
 
     /// <summary>
@@ -98,16 +88,10 @@ namespace Dashboard.MsiWrapper
     [Flags]
     public enum MsiReinstallMode : uint
     {
-        FileMissing = 0x2,
         FileOlderVersion = 0x4,
-        FileEqualVersion = 0x8,
-        FileExact = 0x10,
-        FileVerify = 0x20,
-        FileReplace = 0x40,
         MachineData = 0x80,
         UserData = 0x100,
         Shortcut = 0x200,
-        Package = 0x400,
         Repair = FileOlderVersion | MachineData | UserData | Shortcut
     }
 
@@ -116,25 +100,14 @@ namespace Dashboard.MsiWrapper
     /// </summary>
     public enum MsiInstallMessage : uint
     {
-        FatalExit = 0x00000000,
         Error = 0x01000000,
-        Warning = 0x02000000,
-        User = 0x03000000,
-        Info = 0x04000000,
-        FilesInUse = 0x05000000,
-        ResolveSource = 0x06000000,
-        OutOfDiskSpace = 0x07000000,
         ActionStart = 0x08000000,
-        ActionData = 0x09000000,
         Progress = 0x0A000000,
         CommonData = 0x0B000000,
-        Initialize = 0x0C000000,
-        Terminate = 0x0D000000,
-        ShowDialog = 0x0E000000,
         /// <summary>
-        /// Sent before the first dialog of the package is shown.
+        /// INSTALLMESSAGE_SHOWDIALOG, sent before the first dialog of the package is shown.
         /// </summary>
-        FirstVisible = ShowDialog
+        FirstVisible = 0x0E000000
     }
 
     /// <summary>

@@ -66,11 +66,12 @@ namespace BodyWornCamera.Web.Tests
         public void Poller_AddsTheDockedCamerasWithTheirBattery_AndFollowsTheirState()
         {
             var folder = TestCameras.DockAdbCamera(web.Dock, "BW600W0001");
-            File.WriteAllText(Path.Combine(folder, ".battery"), "80");
-            var camera = WaitForCamera("BW600W0001", x => x.BatteryLevel == 80 && x.State == Camera.CameraState.Docked);
-            Assert.NotNull(camera.Setting);
             File.WriteAllText(Path.Combine(folder, ".battery"), "30");
-            WaitForCamera("BW600W0001", x => x.BatteryLevel == 30 && x.State == Camera.CameraState.Charging);
+            var camera = WaitForCamera("BW600W0001", x => x.BatteryLevel == 30 && x.State == Camera.CameraState.Charging);
+            Assert.NotNull(camera.Setting);
+            // charged in the dock, it is available again
+            File.WriteAllText(Path.Combine(folder, ".battery"), "80");
+            WaitForCamera("BW600W0001", x => x.BatteryLevel == 80 && x.State == Camera.CameraState.Docked);
             Directory.Delete(folder, true);
             WaitForCamera("BW600W0001", x => x.State == Camera.CameraState.Unassigned);
         }

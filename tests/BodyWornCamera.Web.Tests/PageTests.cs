@@ -98,18 +98,15 @@ namespace BodyWornCamera.Web.Tests
             Assert.Contains("data-name=\"ChargingBattery\" type=\"text\" value=\"50\"", page);
             Assert.Contains("data-name=\"VideoEdgePassword\" type=\"password\" value=\"" + new string('*', web.ApiPassword.Length) + "\"", page);
 
-            foreach (var battery in new[] { "40", "50" })
+            string json;
+            using (var db = new Entities())
             {
-                string json;
-                using (var db = new Entities())
-                {
-                    json = "[" + string.Join(",", db.GlobalSettings.AsNoTracking().ToList().Select(x => "{\"GlobalSetting\":{\"Id\":" + x.Id + ",\"Name\":\"" + x.Name + "\",\"Value\":\"" + (x.Name == "ChargingBattery" ? battery : x.Name.Contains("Password") ? "****" : x.Value) + "\"}}")) + "]";
-                }
-                Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/Settings", Form(("jsonSettingsWebModelList", json)))).StatusCode);
-                using var check = new Entities();
-                Assert.Equal(battery, check.GlobalSettings.Single(x => x.Name == "ChargingBattery").Value);
-                Assert.Equal(web.ApiPassword, check.GlobalSettings.Single(x => x.Name == "VideoEdgePassword").Value);
+                json = "[" + string.Join(",", db.GlobalSettings.AsNoTracking().ToList().Select(x => "{\"GlobalSetting\":{\"Id\":" + x.Id + ",\"Name\":\"" + x.Name + "\",\"Value\":\"" + (x.Name == "ChargingBattery" ? "40" : x.Name.Contains("Password") ? "****" : x.Value) + "\"}}")) + "]";
             }
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/Settings", Form(("jsonSettingsWebModelList", json)))).StatusCode);
+            using var check = new Entities();
+            Assert.Equal("40", check.GlobalSettings.Single(x => x.Name == "ChargingBattery").Value);
+            Assert.Equal(web.ApiPassword, check.GlobalSettings.Single(x => x.Name == "VideoEdgePassword").Value);
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace BodyWornCamera.DAL
             // Id 7 is the one that the settings page does not change.
             foreach (var (name, value) in new[] {
                 ("OffloadServer", "localhost:9443"), ("OffloadServerUsername", "admin"), ("OffloadServerPassword", ""), ("VideoEdgeUsername", "admin"),
-                ("VideoEdgePassword", ""), ("ZenbeVoServer", ""), ("VideoEdgeSerial", Guid.NewGuid().ToString("N")), ("ChargingBattery", "90") })
+                ("VideoEdgePassword", Guid.NewGuid().ToString("N")), ("ZenbeVoServer", ""), ("VideoEdgeSerial", Guid.NewGuid().ToString("N")), ("ChargingBattery", "90") })
             {
                 GlobalSettings.Add(new GlobalSetting { Name = name, Value = Environment.GetEnvironmentVariable("BWC_" + name) ?? value });
             }

@@ -5,13 +5,5 @@ namespace BelteVia.ArchiveUtils
   /// </summary>
   public enum ArchiveEncryptionType
   {
-    /// <summary>
-    /// The archive is not encrypted.
-    /// </summary>
-    eArchiveEncryption_None = 0,
-    /// <summary>
-    /// The archive is encrypted with a password.
-    /// </summary>
-    eArchiveEncryption_Password = 1,
   }
 }

@@ -5,17 +5,5 @@ namespace BelteVia.ArchiveUtils
   /// </summary>
   public enum AspectRatio
   {
-    /// <summary>
-    /// The aspect ratio is not known.
-    /// </summary>
-    AspectRatio_Unknown,
-    /// <summary>
-    /// 4:3
-    /// </summary>
-    AspectRatio_4_3,
-    /// <summary>
-    /// 16:9
-    /// </summary>
-    AspectRatio_16_9,
   }
 }

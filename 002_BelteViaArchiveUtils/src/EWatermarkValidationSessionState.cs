@@ -5,10 +5,5 @@ namespace BelteVia.ArchiveUtils
   /// </summary>
   public enum EWatermarkValidationSessionState
   {
-    eWatermarkValidationSessionState_None = 0,
-    eWatermarkValidationSessionState_Started = 1,
-    eWatermarkValidationSessionState_Complete = 2,
-    eWatermarkValidationSessionState_Cancelled = 3,
-    eWatermarkValidationSessionState_Failed = 4,
   }
 }

@@ -39,25 +39,6 @@ public class PerformanceStats : IDisposable {
       }
     }
   }
-
-  public PerformanceStats() : this(ArchiveUtilsPINVOKE.new_PerformanceStats(), true) {
-  }
-
-  public virtual void SetFPS(double fps) {
-    ArchiveUtilsPINVOKE.PerformanceStats_SetFPS(swigCPtr, fps);
-  }
-
-  public virtual double GetFPS() {
-    return ArchiveUtilsPINVOKE.PerformanceStats_GetFPS(swigCPtr);
-  }
-
-  public virtual void SetBitrate(Int64 bitrate) {
-    ArchiveUtilsPINVOKE.PerformanceStats_SetBitrate(swigCPtr, bitrate);
-  }
-
-  public virtual Int64 GetBitrate() {
-    return ArchiveUtilsPINVOKE.PerformanceStats_GetBitrate(swigCPtr);
-  }
 }
 
 }

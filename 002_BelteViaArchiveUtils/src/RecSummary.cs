@@ -39,9 +39,6 @@ public class RecSummary : IDisposable {
       }
     }
   }
-
-  public RecSummary() : this(ArchiveUtilsPINVOKE.new_RecSummary(), true) {
-  }
 }
 
 }

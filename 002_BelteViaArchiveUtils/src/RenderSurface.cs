@@ -39,17 +39,6 @@ public class RenderSurface : IDisposable {
       }
     }
   }
-
-  public RenderSurface() : this(ArchiveUtilsPINVOKE.new_RenderSurface(), true) {
-  }
-
-  public virtual IntPtr GetHandle() {
-    return ArchiveUtilsPINVOKE.RenderSurface_GetHandle(swigCPtr);
-  }
-
-  public virtual void SetHandle(IntPtr handle) {
-    ArchiveUtilsPINVOKE.RenderSurface_SetHandle(swigCPtr, handle);
-  }
 }
 
 }

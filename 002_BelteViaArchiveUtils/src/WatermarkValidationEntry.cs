@@ -39,28 +39,6 @@ public class WatermarkValidationEntry : IDisposable {
       }
     }
   }
-
-  public WatermarkValidationEntry() : this(ArchiveUtilsPINVOKE.new_WatermarkValidationEntry__SWIG_0(), true) {
-  }
-
-  public WatermarkValidationEntry(string filename) : this(ArchiveUtilsPINVOKE.new_WatermarkValidationEntry__SWIG_1(filename), true) {
-  }
-
-  public virtual void SetFilename(string filename) {
-    ArchiveUtilsPINVOKE.WatermarkValidationEntry_SetFilename(swigCPtr, filename);
-  }
-
-  public virtual string GetFileName() {
-    return ArchiveUtilsPINVOKE.WatermarkValidationEntry_GetFileName(swigCPtr);
-  }
-
-  public virtual void SetPassword(string password) {
-    ArchiveUtilsPINVOKE.WatermarkValidationEntry_SetPassword(swigCPtr, password);
-  }
-
-  public virtual void SetEncrptionMode(ArchiveEncryptionType mode) {
-    ArchiveUtilsPINVOKE.WatermarkValidationEntry_SetEncrptionMode(swigCPtr, (int)mode);
-  }
 }
 
 }

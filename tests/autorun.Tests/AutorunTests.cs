@@ -180,7 +180,11 @@ public sealed class AutorunTests : IDisposable
                 id = Xdotool("search", "--onlyvisible", "--name", window).Split('\n')[0];
             }
             Assert.True(id != "", "no dialog " + window);
-            Xdotool("key", "--window", id, key);
+            // A dialog that has just been mapped may miss the key: it is sent again while the dialog stays.
+            for (int i = 0; i < 20 && Xdotool("search", "--onlyvisible", "--name", window).Split('\n')[0] == id; i++, Thread.Sleep(500))
+            {
+                Xdotool("key", "--window", id, key);
+            }
         }
         Assert.True(run.WaitForExit(60000), "autorun did not end");
         return run.ExitCode;

@@ -339,7 +339,7 @@ namespace BodyWornCamera.Web
             {
                 // Off Windows the kiosk URL (e.g. https://127.0.0.1:5001) comes from the environment variable BWCKioskURL; an IP address in it is the one listened on.
                 var url = OperatingSystem.IsWindows() ? Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Ralsavio Electronics Corporation\LORMEZASystem\Setup").GetValue("BWCKioskURL").ToString() : Environment.GetEnvironmentVariable("BWCKioskURL");
-                listenAddress = IPAddress.TryParse(url.Split(':')[1].Trim('/'), out IPAddress address) ? address : listenAddress;
+                listenAddress = !OperatingSystem.IsWindows() && IPAddress.TryParse(url.Split(':')[1].Trim('/'), out IPAddress address) ? address : listenAddress;
 
                 if (int.TryParse(url.Split(':')[2], out int test))
                 {

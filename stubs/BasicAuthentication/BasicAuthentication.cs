@@ -17,12 +17,6 @@ namespace ZNetCS.AspNetCore.Authentication.Basic
     public class BasicAuthenticationOptions : AuthenticationSchemeOptions
     {
         public string Realm { get; set; }
-
-        public new BasicAuthenticationEvents Events
-        {
-            get => (BasicAuthenticationEvents)base.Events;
-            set => base.Events = value;
-        }
     }
 
     /// <summary>
@@ -30,15 +24,12 @@ namespace ZNetCS.AspNetCore.Authentication.Basic
     /// </summary>
     public class ValidatePrincipalContext
     {
-        public ValidatePrincipalContext(HttpContext httpContext, AuthenticationScheme scheme, string userName, string password)
+        public ValidatePrincipalContext(AuthenticationScheme scheme, string userName, string password)
         {
-            HttpContext = httpContext;
             Scheme = scheme;
             UserName = userName;
             Password = password;
         }
-
-        public HttpContext HttpContext { get; }
 
         public AuthenticationScheme Scheme { get; }
 
@@ -67,8 +58,6 @@ namespace ZNetCS.AspNetCore.Authentication.Basic
             set => base.Events = value;
         }
 
-        protected override Task<object> CreateEventsAsync() => Task.FromResult<object>(new BasicAuthenticationEvents());
-
         protected override async Task<AuthenticateResult> HandleAuthenticateAsync()
         {
             if (!AuthenticationHeaderValue.TryParse(Request.Headers.Authorization, out var header)
@@ -89,7 +78,7 @@ namespace ZNetCS.AspNetCore.Authentication.Basic
             if (idx < 0)
                 return AuthenticateResult.Fail("Malformed Basic credentials");
 
-            var context = new ValidatePrincipalContext(Context, Scheme, credentials[..idx], credentials[(idx + 1)..]);
+            var context = new ValidatePrincipalContext(Scheme, credentials[..idx], credentials[(idx + 1)..]);
             await Events.ValidatePrincipalAsync(context);
 
             if (context.Principal == null)

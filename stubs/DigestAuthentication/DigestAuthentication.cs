@@ -34,12 +34,6 @@ namespace FlakeyBit.DigestAuthentication.Implementation
         public int MaxNonceAgeSeconds { get; private set; }
 
         /// <summary>
-        /// Answers a successful request with an Authentication-Info header (rspauth), so the
-        /// client can check the server.
-        /// </summary>
-        public bool RequireMutualAuthentication { get; private set; }
-
-        /// <summary>
         /// How far in the future a nonce's time may lie before it is refused.
         /// </summary>
         public int NonceClockSkewSeconds { get; private set; }
@@ -51,7 +45,6 @@ namespace FlakeyBit.DigestAuthentication.Implementation
                 ServerNonceSecret = serverNonceSecret,
                 Realm = realm,
                 MaxNonceAgeSeconds = maxNonceAgeSeconds,
-                RequireMutualAuthentication = requireMutualAuthentication,
                 NonceClockSkewSeconds = nonceClockSkewSeconds
             };
         }
@@ -103,9 +96,6 @@ namespace FlakeyBit.DigestAuthentication.AspNetCore
             string expected = ComputeResponse(ha1.ToLowerInvariant(), nonce, nc, cnonce, qop, Md5($"{Request.Method}:{uri}"));
             if (!CryptographicOperations.FixedTimeEquals(Encoding.ASCII.GetBytes(expected), Encoding.ASCII.GetBytes(response.ToLowerInvariant())))
                 return AuthenticateResult.Fail("Invalid Digest response");
-
-            if (config.RequireMutualAuthentication)
-                Context.Response.Headers["Authentication-Info"] = $"qop={qop}, rspauth=\"{ComputeResponse(ha1.ToLowerInvariant(), nonce, nc, cnonce, qop, Md5($":{uri}"))}\", cnonce=\"{cnonce}\", nc={nc}";
 
             var identity = new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, username) }, Scheme.Name);
             return AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(identity), Scheme.Name));

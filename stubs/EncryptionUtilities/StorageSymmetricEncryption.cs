@@ -21,9 +21,6 @@ namespace ACVS.Enterprise.Common.EncryptionUtilities
             /// </summary>
             public static string Encrypt(string plainText, bool useSecurityFile)
             {
-                if (!useSecurityFile)
-                    throw new ArgumentException("Only the security file's storage key is supported.", nameof(useSecurityFile));
-
                 var passphrase = File.ReadAllText(Environment.ExpandEnvironmentVariables(SecurityFile).Replace('\\', Path.DirectorySeparatorChar));
                 var salt = new byte[16];
                 using (var random = RandomNumberGenerator.Create())

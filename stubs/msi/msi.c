@@ -134,6 +134,12 @@ UINT MsiCloseHandle(MSIHANDLE h)
     return ERROR_SUCCESS;
 }
 
+/* libmsi keeps no error record: there is none to give, so DTF words the error itself. */
+MSIHANDLE MsiGetLastErrorRecord(void)
+{
+    return 0;
+}
+
 /* The persist argument is a mode number: read-only or transacted. libmsi is given
    no output path: with one it deletes that file when the database is freed without
    a commit; without one it commits to the package itself and leaves the package as

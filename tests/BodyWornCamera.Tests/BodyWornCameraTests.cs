@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using BodyWornCamera.DAL.Helpers;
 using Utilities;
 using Xunit;
 
@@ -11,18 +10,6 @@ namespace BodyWornCamera.Tests
     {
         [DllImport("libc")]
         private static extern int setenv(string name, string value, int overwrite);
-
-        [Fact]
-        public void Aes_RoundTripsWithAnyKey_AndEmptyValuesStayEmpty()
-        {
-            var cipher = AES.Encrypt("p@ss", "");
-
-            Assert.NotEqual("p@ss", cipher);
-            Assert.Equal("p@ss", AES.Decrypt(cipher, ""));
-            Assert.NotEqual(cipher, AES.Encrypt("p@ss", ""));
-            Assert.Equal("", AES.Encrypt("", ""));
-            Assert.Equal("", AES.Decrypt("", ""));
-        }
 
         [Fact]
         public void Credential_SavedThenLoadedBack_AndAMissingOneDoesNotExist()

@@ -22,6 +22,11 @@ namespace BodyWornCamera.Web.Tests
         [Fact]
         public async Task KioskApi_AnswersWithBasicCredentials_AndRefusesAWrongPassword()
         {
+            using (var db = new Entities())
+            {
+                db.Cameras.Add(new Camera { CameraID = "KIOSK-3", Name = "Camera K3", Model = "BelteVia", User = new User { Username = "wearer.kiosk", FirstName = "Kim", LastName = "Osk", Type = User.UserType.Wearer } });
+                db.SaveChanges();
+            }
             var api = web.Client("nvr", web.ApiPassword);
             Assert.Equal(HttpStatusCode.Unauthorized, (await web.Client("nvr", "wrong").GetAsync("api/kiosk/v1/wearers")).StatusCode);
 
@@ -33,6 +38,7 @@ namespace BodyWornCamera.Web.Tests
             var encoders = JsonNode.Parse(await api.GetStringAsync("api/kiosk/v1/encoders")).AsArray();
             Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-1" && !(bool)x["docked"]);
             Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-2" && (bool)x["docked"] && (string)x["zenbevo_server"] == "localhost:9000");
+            Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-3" && (string)x["wearer_name"] == "Kim Osk");
             Assert.Contains(JsonNode.Parse(await api.GetStringAsync("api/kiosk/v1/wearers")).AsArray(), x => (string)x["wearer_name"] == "Administrator ");
             var configuration = JsonNode.Parse(await api.GetStringAsync("api/kiosk/v1/configuration"));
             Assert.Equal("localhost:9000", (string)configuration["zenbevo_servers"][0]["zenbevo_server"]);

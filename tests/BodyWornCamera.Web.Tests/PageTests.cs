@@ -47,7 +47,10 @@ namespace BodyWornCamera.Web.Tests
             Assert.EndsWith("/Login/Login", Location(await anonymous.GetAsync("User/Index")));
 
             var admin = web.Client();
-            Assert.Equal("/Home/Index", await (await admin.PostAsync("Login/Login", Form(("Username", "admin"), ("Password", web.AdminPassword)))).Content.ReadAsStringAsync());
+            var login = await admin.PostAsync("Login/Login", Form(("Username", "admin"), ("Password", web.AdminPassword)));
+            Assert.Equal("/Home/Index", await login.Content.ReadAsStringAsync());
+            var authCookie = login.Headers.GetValues("Set-Cookie").Single(x => x.StartsWith("AuthCookie=")).Split(';')[0].Substring("AuthCookie=".Length);
+            Assert.NotEqual(Convert.ToHexString(Encoding.UTF8.GetBytes("admin:" + web.AdminPassword)), authCookie, StringComparer.OrdinalIgnoreCase);
             Assert.EndsWith("/Camera", Location(await admin.GetAsync("Home/Index")));
             var id = await AddWearer(admin, "login.wearer@example.test");
             Assert.Contains("login.wearer@example.test", await Page(admin, "User/Index"));

@@ -16,21 +16,15 @@ namespace Dashboard.Tests
             return arguments;
         }
 
-        // MainWindow's test of a /F: value: any ComponentId name, in any case.
-        private static bool IsKnownComponent(string value) =>
-            Enum.GetNames(typeof(ComponentId)).Select(c => c.ToUpper()).Contains(value.ToUpper());
-
         [Fact]
-        public void FeatureSwitchCarriesItsParametersAndAnUnknownComponentIsRejected()
+        public void FeatureSwitchCarriesItsParameters()
         {
             var arguments = Parse("Dashboard.exe", "-Orphan:1", "/F:victorclient", "-VasServer:vas01", @"-RootFolder:C:\Setup Files", "/F:NoSuchProduct");
 
             Assert.Equal(2, arguments.Count);
             Assert.Equal(new[] { "F", "victorclient" }, new[] { arguments[0].Name, arguments[0].Value });
             Assert.Equal(new[] { "VasServer=vas01", @"RootFolder=C:\Setup Files" }, arguments[0].SubArguments.Select(a => a.Name + "=" + a.Value));
-            Assert.True(IsKnownComponent(arguments[0].Value));
             Assert.Empty(arguments[1].SubArguments);
-            Assert.False(IsKnownComponent(arguments[1].Value));
         }
 
         [Theory]

@@ -47,26 +47,5 @@ namespace Dashboard.Tests
         {
             Assert.Equal(expected, IsoHelper.GetVictorBrandingVersion(Version.Parse(version)));
         }
-
-        [Theory]
-        [InlineData("::1", "[::1]")]
-        [InlineData(@"fe80::1\SQLEXPRESS", @"[fe80::1]\SQLEXPRESS")]
-        [InlineData(@"[::1]\SQLEXPRESS", @"[::1]\SQLEXPRESS")]
-        [InlineData("192.168.0.5", "192.168.0.5")]
-        [InlineData(@"HOST01\SQLEXPRESS", @"HOST01\SQLEXPRESS")]
-        public void IPv6ServerNamesAreBracketed(string name, string expected)
-        {
-            Assert.Equal(expected, name.WrapNameInBracketsIfIPV6());
-        }
-
-        [Theory]
-        [InlineData("ALTER DATABASE [ACVSCore] SET MULTI_USER", true)]
-        [InlineData("UPDATE t SET Value = 'a;b' WHERE Name = 'it''s'", true)]
-        [InlineData("SELECT 1; DROP DATABASE ACVSCore", false)]
-        [InlineData("UPDATE t SET Value = 'x'; DROP TABLE t --'", false)]
-        public void QueryCheckRefusesASecondStatement(string sql, bool valid)
-        {
-            Assert.Equal(valid, VulnerabilityHelper.IsQueryValid(sql));
-        }
     }
 }

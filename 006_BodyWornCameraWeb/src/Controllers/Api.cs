@@ -48,7 +48,7 @@ namespace BodyWornCamera.Web.Controllers
                 var zenbevo = ctx.GlobalSettings.FirstOrDefault(x => x.Name == "ZenbeVoServer");
                 if(zenbevo != null)
                 {
-                    var cameras = ctx.Cameras.ToList();
+                    var cameras = ctx.Cameras.Include(x => x.User).ToList();
 
                     foreach (var camera in cameras)
                     {

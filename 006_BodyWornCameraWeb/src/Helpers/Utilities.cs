@@ -150,10 +150,11 @@ namespace BodyWornCamera.Web.Helpers
             using (var sha512Managed = System.Security.Cryptography.SHA512.Create())
             {
                 var stringHash = new StringBuilder();
+                var hash = sha512Managed.ComputeHash(Data);
 
-                for (int idx = 0; idx < Data.Length; idx++)
+                for (int idx = 0; idx < hash.Length; idx++)
                 {
-                    stringHash.Append(Data[idx].ToString("x2"));
+                    stringHash.Append(hash[idx].ToString("x2"));
                 }
 
                 return stringHash.ToString();

@@ -391,7 +391,8 @@ namespace Dashboard.Helpers
             {
                 if (Path.GetExtension(installerPath).Equals(".msi", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    var installer = new WindowsInstaller.Installer();
+                    Type installerType = Type.GetTypeFromProgID("WindowsInstaller.Installer");
+                    var installer = (WindowsInstaller.Installer)Activator.CreateInstance(installerType);
                     try
                     {
                         // The database is opened read-only, so reading the version never changes
@@ -445,7 +446,8 @@ namespace Dashboard.Helpers
             if (File.Exists(installerPath) &&
                 Path.GetExtension(installerPath).Equals(".msi", StringComparison.InvariantCultureIgnoreCase))
             {
-                var installer = new WindowsInstaller.Installer();
+                Type installerType = Type.GetTypeFromProgID("WindowsInstaller.Installer");
+                var installer = (WindowsInstaller.Installer)Activator.CreateInstance(installerType);
                 try
                 {
                     var viewstmt =

@@ -115,28 +115,7 @@ namespace Dashboard.MsiWrapper
     /// </summary>
     public enum MsiError : uint
     {
-        Success = 0,
-        AccessDenied = 5,
-        InvalidParameter = 87,
-        InstallUserExit = 1602,
-        InstallFailure = 1603,
-        InstallSuspend = 1604,
-        UnknownProduct = 1605,
-        UnknownFeature = 1606,
-        BadConfiguration = 1610,
-        InstallSourceAbsent = 1612,
-        InstallPackageVersion = 1613,
-        ProductUninstalled = 1614,
-        InstallAlreadyRunning = 1618,
-        InstallPackageOpenFailed = 1619,
-        InstallPackageInvalid = 1620,
-        InstallLogFailure = 1622,
-        InstallPlatformUnsupported = 1633,
-        ProductVersion = 1638,
-        InvalidCommandLine = 1639,
-        SuccessRebootInitiated = 1641,
-        PatchTargetNotFound = 1642,
-        SuccessRebootRequired = 3010
+        InstallFailure = 1603
     }
 
     /// <summary>
@@ -160,29 +139,13 @@ namespace Dashboard.MsiWrapper
     }
 
     /// <summary>
-    /// A common-data message, e.g. "1: 0 2: 1033 3: 1252 ": field 1 is the kind (0 language,
-    /// 1 caption, 2 cancel button), fields 2 and 3 its values.
+    /// A common-data message, e.g. "1: 0 2: 1033 3: 1252 " (language, caption or cancel button).
     /// </summary>
     public class MsiCommonDataMessage
     {
-        public string Field1 { get; private set; }
-        public string Field2 { get; private set; }
-        public string Field3 { get; private set; }
-
         public static MsiCommonDataMessage Parse(string message)
         {
-            var result = new MsiCommonDataMessage();
-            if (!string.IsNullOrEmpty(message))
-            {
-                var match = Regex.Match(message, "1: (?<f1>\\S+)(?: 2: (?<f2>\\S*))?(?: 3: (?<f3>\\S*))?");
-                if (match.Success)
-                {
-                    result.Field1 = match.Groups["f1"].Value;
-                    result.Field2 = match.Groups["f2"].Success ? match.Groups["f2"].Value : null;
-                    result.Field3 = match.Groups["f3"].Success ? match.Groups["f3"].Value : null;
-                }
-            }
-            return result;
+            return new MsiCommonDataMessage();
         }
     }
 

@@ -40,7 +40,7 @@ namespace AndroidADBHelper
             }
             catch(Exception)
             {
-                return;
+                throw;
             }
         }
 
@@ -96,8 +96,7 @@ namespace AndroidADBHelper
         {
             if (!timezone.Contains("/"))
             {
-                timezone = TZConvert.WindowsToIana(timezone);
-                if (timezone == null)
+                if (!TZConvert.TryWindowsToIana(timezone, out timezone))
                 {
                     return false;
                 }
@@ -135,7 +134,7 @@ namespace AndroidADBHelper
             bool IsRPShellBooting = false;
             // Output that is empty or not a number parses to 0.
             Int32.TryParse(batteryStatus, out int ibatteryStatus);
-            if (ibatteryStatus > 0)
+            if (ibatteryStatus <= 0)
             {
                 IsRPShellBooting = true;
             }

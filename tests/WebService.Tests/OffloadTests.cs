@@ -39,6 +39,9 @@ namespace WebService.Tests
         {
             using var service = new DockControllerProcess();
             Assert.True(await service.StartAsync(), service.Output);
+            // a camera file that is gone before it is read does not stop the service
+            File.WriteAllText(Path.Combine(service.Watch, "GONE.json"), "{}");
+            File.Delete(Path.Combine(service.Watch, "GONE.json"));
             var good = TestCameras.RecordingName(First, 60);
             var broken = TestCameras.RecordingName(First.AddHours(1), 30);
             var other = TestCameras.RecordingName(First.AddHours(2), 45);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -31,7 +32,7 @@ namespace OffloadService.Drivers
         /// Keyed by the full path of the JSON file, the same value handed out as
         /// DeviceData.TransportId. Only files that parsed get an entry.
         /// </summary>
-        private readonly Dictionary<string, DeviceMetadata> _watchedFiles = new Dictionary<string, DeviceMetadata>();
+        private readonly ConcurrentDictionary<string, DeviceMetadata> _watchedFiles = new ConcurrentDictionary<string, DeviceMetadata>();
 
         private FileSystemWatcher? _watcher;
 
@@ -151,7 +152,16 @@ namespace OffloadService.Drivers
         /// </summary>
         private void OnWatcherFileCreated(object sender, FileSystemEventArgs e)
         {
-            DeviceMetadata? metadata = ReadMetadata(e.FullPath);
+            DeviceMetadata? metadata;
+            try
+            {
+                metadata = ReadMetadata(e.FullPath);
+            }
+            catch (IOException ex)
+            {
+                _logger.LogWarning(EventIds.FilePullError, ex, "Cannot read metadata file {path}", e.FullPath);
+                return;
+            }
             if (metadata == null)
             {
                 return;
@@ -175,7 +185,7 @@ namespace OffloadService.Drivers
                 return;
             }
 
-            _watchedFiles.Remove(e.OldFullPath);
+            _watchedFiles.TryRemove(e.OldFullPath, out _);
             _watchedFiles[e.FullPath] = metadata;
         }
 
@@ -187,7 +197,7 @@ namespace OffloadService.Drivers
                 return;
             }
 
-            _watchedFiles.Remove(e.FullPath);
+            _watchedFiles.TryRemove(e.FullPath, out _);
 
             // we do not check for virtual devices here as we always use file based (vs UI) configuration
             DeviceDisconnected?.Invoke(this, new MetadataEventArgs(metadata));

@@ -535,7 +535,7 @@ namespace OffloadService.Services
 
             _logger.LogInformation(EventIds.ApkUpdateStarted, "Updating APK to version {version} on device {serialNumber}", status.PendingPackage.Version, device.Serial);
 
-            var folder = new TempFolder(_logger);
+            using var folder = new TempFolder(_logger);
             var apkPath = Path.Combine(folder.Path, "apk.apk");
             await File.WriteAllBytesAsync(apkPath, status.PendingPackage.Data, cancellationToken);
 

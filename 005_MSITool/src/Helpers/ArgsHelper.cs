@@ -27,6 +27,7 @@ namespace MSITool.Helpers
                     string[] pair = key.Split('=');
                     if (pair.Length > 1)
                     {
+                        key = pair[0];
                         val = pair[1];
                     }
                     LogHelper.Info(String.Format("Command line arg: /{0} = {1}", key, val));

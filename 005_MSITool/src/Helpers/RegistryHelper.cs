@@ -308,7 +308,7 @@ namespace MSITool.Helpers
             string searchstring = string.Empty;
 
             // With no product code, searchstring stays empty and matches no product subkey.
-            if(productCode != null)
+            if(!string.IsNullOrEmpty(productCode))
             {
                 searchstring = ConvertToRegistryFormat(Guid.Parse(productCode));
             }

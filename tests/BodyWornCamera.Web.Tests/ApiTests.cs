@@ -34,11 +34,13 @@ namespace BodyWornCamera.Web.Tests
             {
                 Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/kiosk/v1/dock_notification", Json("[{\"encoder_name\":\"" + notification + "}]"))).StatusCode);
             }
+            Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/kiosk/v1/dock_notification", Json("[{\"encoder_name\":\"KIOSK-4\",\"docked\":true},{\"encoder_name\":\"KIOSK-5\",\"docked\":true}]"))).StatusCode);
 
             var encoders = JsonNode.Parse(await api.GetStringAsync("api/kiosk/v1/encoders")).AsArray();
             Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-1" && !(bool)x["docked"]);
             Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-2" && (bool)x["docked"] && (string)x["zenbevo_server"] == "localhost:9000");
             Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-3" && (string)x["wearer_name"] == "Kim Osk");
+            Assert.Contains(encoders, x => (string)x["encoder_name"] == "KIOSK-5" && (bool)x["docked"]);
             Assert.Contains(JsonNode.Parse(await api.GetStringAsync("api/kiosk/v1/wearers")).AsArray(), x => (string)x["wearer_name"] == "Administrator ");
             var configuration = JsonNode.Parse(await api.GetStringAsync("api/kiosk/v1/configuration"));
             Assert.Equal("localhost:9000", (string)configuration["zenbevo_servers"][0]["zenbevo_server"]);

@@ -98,7 +98,8 @@ namespace BodyWornCamera.Web.Controllers
                 foreach(var notification in notifications)
                 {
                     // A camera is matched by CameraID against the notification's encoder_name.
-                    var fromKiosk = ctx.Cameras.FirstOrDefault(x => x.CameraID == notification.encoder_name);
+                    var fromKiosk = ctx.Cameras.Local.FirstOrDefault(x => x.CameraID == notification.encoder_name)
+                        ?? ctx.Cameras.FirstOrDefault(x => x.CameraID == notification.encoder_name);
                     if(fromKiosk != null)
                     {
                         // Only the state changes for a known camera; StateTimeUTC and other fields
@@ -111,7 +112,8 @@ namespace BodyWornCamera.Web.Controllers
                         // named after its encoder.
                         var camera = ctx.Cameras.Add(new Camera
                         {
-                            Id = ctx.Cameras.Any() ? ctx.Cameras.Max(x => x.Id) + 1 : 1,
+                            Id = Math.Max(ctx.Cameras.Any() ? ctx.Cameras.Max(x => x.Id) : 0,
+                                ctx.Cameras.Local.Any() ? ctx.Cameras.Local.Max(x => x.Id) : 0) + 1,
                             BatteryLevel = 0,
                             CameraID = notification.encoder_name,
                             Model = "",
@@ -126,7 +128,8 @@ namespace BodyWornCamera.Web.Controllers
                         // Each newly registered camera also gets a Setting row linked to it.
                         ctx.Settings.Add(new Setting
                         {
-                            Id = ctx.Cameras.Count() > 0 ? ctx.Cameras.Max(x => x.Id) + 1 : 1,
+                            Id = Math.Max(ctx.Settings.Any() ? ctx.Settings.Max(x => x.Id) : 0,
+                                ctx.Settings.Local.Any() ? ctx.Settings.Local.Max(x => x.Id) : 0) + 1,
                             Camera = camera
                         });
                         

@@ -92,6 +92,13 @@ namespace BodyWornCamera.Web.Tests
             var offer = await (await wearer.GetAsync("Camera/GetAvailableCamera?UserID=" + userId)).Content.ReadAsStringAsync();
             Assert.Contains("camera <b>BW600W0002</b> is available", offer);
             var cameraId = Regex.Match(offer, "name=\"CameraID\" value=\"(\\d+)\"").Groups[1].Value;
+            // the wearer cannot give the camera to someone else
+            int adminId;
+            using (var db = new Entities())
+            {
+                adminId = db.Users.Single(x => x.Username == "admin").Id;
+            }
+            Assert.Equal(HttpStatusCode.Redirect, (await wearer.PostAsync("Camera/AssignCamera", Form(("UserID", adminId.ToString()), ("CameraID", cameraId)))).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await wearer.PostAsync("Camera/AssignCamera", Form(("UserID", userId.ToString()), ("CameraID", cameraId)))).StatusCode);
             Assert.Equal("ada@example.test", WaitForCamera("BW600W0002", x => x.State == Camera.CameraState.ActiveAndBusy).User.Username);
             Assert.True(await DockControllerProcess.WaitUntilAsync(() => Task.FromResult((string)web.DockEncoder("BW600W0002")["wearer_name"] == "Ada Assigned")), web.Output.ToString());

@@ -162,7 +162,7 @@ namespace BodyWornCamera.Web.Controllers
                 var settings = db.Settings.Include(x => x.Camera).FirstOrDefault(x => x.Id == model.Setting.Id);
                 if (settings != null)
                 {
-                    var cam = db.Cameras.FirstOrDefault(x => x.Setting.Id == settings.Camera.Id);
+                    var cam = db.Cameras.FirstOrDefault(x => x.Id == settings.Camera.Id);
                     if (cam != null)
                     {
                         model.Setting.Camera = cam;
@@ -195,14 +195,14 @@ namespace BodyWornCamera.Web.Controllers
                     var settings = db.Settings.Include(x => x.Camera).FirstOrDefault(x => x.Id == model.Setting.Id);
                     if (settings != null)
                     {
-                        var cam = db.Cameras.FirstOrDefault(x => x.Setting.Id == settings.Camera.Id);
+                        var cam = db.Cameras.FirstOrDefault(x => x.Id == settings.Camera.Id);
                         if (cam != null)
                         {
                             if (!string.IsNullOrWhiteSpace(model.Name))
                             {
                                 cam.Name = model.Name;
                             }
-                            if (model.Password != null && !Regex.IsMatch(model.Password, "[*]+"))
+                            if (model.Password != null && !Regex.IsMatch(model.Password, "^[*]+$"))
                             {
                                 cam.Password = model.Password != null ? model.Password : "";
                             }
@@ -213,12 +213,12 @@ namespace BodyWornCamera.Web.Controllers
                             settings.EnableWifi = model.EnableWifi;
                             settings.AutoConfigIP = model.AutoConfigIP;
                             settings.SSID = !string.IsNullOrWhiteSpace(model.SSID) ? model.SSID : "";
-                            if(model.SSIDPassword != null && !Regex.IsMatch(model.SSIDPassword, "[*]+"))
+                            if(model.SSIDPassword != null && !Regex.IsMatch(model.SSIDPassword, "^[*]+$"))
                             {
                                 settings.SSIDPassword = model.SSIDPassword != null ? model.SSIDPassword : "";
                             }
                             settings.ServerAddress = !string.IsNullOrWhiteSpace(model.ServerAddress) ? model.ServerAddress : "";
-                            if (model.ServerEncoderPassword != null && !Regex.IsMatch(model.ServerEncoderPassword, "[*]+"))
+                            if (model.ServerEncoderPassword != null && !Regex.IsMatch(model.ServerEncoderPassword, "^[*]+$"))
                             {
                                 settings.ServerEncoderPassword = model.ServerEncoderPassword != null ? model.ServerEncoderPassword : "";
                             }
@@ -228,7 +228,7 @@ namespace BodyWornCamera.Web.Controllers
                             settings.APN = !string.IsNullOrWhiteSpace(model.APN) ? model.APN : "";
                             settings.APNName = !string.IsNullOrWhiteSpace(model.APNName) ? model.APNName : "";
                             settings.APNUsername = !string.IsNullOrWhiteSpace(model.APNUsername) ? model.APNUsername : "";
-                            if(model.APNPassword != null && !Regex.IsMatch(model.APNPassword, "[*]+"))
+                            if(model.APNPassword != null && !Regex.IsMatch(model.APNPassword, "^[*]+$"))
                             {
                                 settings.APNPassword = model.APNPassword != null ? model.APNPassword : "";
                             }
@@ -278,12 +278,12 @@ namespace BodyWornCamera.Web.Controllers
                             settings.EnableWifi = profile.EnableWifi;
                             settings.AutoConfigIP = profile.AutoConfigIP;
                             settings.SSID = !string.IsNullOrWhiteSpace(profile.SSID) ? profile.SSID : "";
-                            if (profile.SSIDPassword != null && !Regex.IsMatch(profile.SSIDPassword, "[*]+"))
+                            if (profile.SSIDPassword != null && !Regex.IsMatch(profile.SSIDPassword, "^[*]+$"))
                             {
                                 settings.SSIDPassword = profile.SSIDPassword != null ? profile.SSIDPassword : "";
                             }
                             settings.ServerAddress = !string.IsNullOrWhiteSpace(profile.ServerAddress) ? profile.ServerAddress : "";
-                            if (profile.ServerEncoderPassword != null && !Regex.IsMatch(profile.ServerEncoderPassword, "[*]+"))
+                            if (profile.ServerEncoderPassword != null && !Regex.IsMatch(profile.ServerEncoderPassword, "^[*]+$"))
                             {
                                 settings.ServerEncoderPassword = profile.ServerEncoderPassword != null ? profile.ServerEncoderPassword : "";
                             }
@@ -293,7 +293,7 @@ namespace BodyWornCamera.Web.Controllers
                             settings.APN = !string.IsNullOrWhiteSpace(profile.APN) ? profile.APN : "";
                             settings.APNName = !string.IsNullOrWhiteSpace(profile.APNName) ? profile.APNName : "";
                             settings.APNUsername = !string.IsNullOrWhiteSpace(profile.APNUsername) ? profile.APNUsername : "";
-                            if (profile.APNPassword != null && !Regex.IsMatch(profile.APNPassword, "[*]+"))
+                            if (profile.APNPassword != null && !Regex.IsMatch(profile.APNPassword, "^[*]+$"))
                             {
                                 settings.APNPassword = profile.APNPassword != null ? profile.APNPassword : "";
                             }
@@ -355,6 +355,11 @@ namespace BodyWornCamera.Web.Controllers
         [HttpPost]
         public IActionResult AssignCamera(int UserID, int CameraID)
         {
+            if (Utilities.IsImpersonating(this.HttpContext, UserID))
+            {
+                return Utilities.RedirectToLogin();
+            }
+
             try
             {
                 using (var db = new Entities())

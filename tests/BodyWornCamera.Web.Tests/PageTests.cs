@@ -87,6 +87,12 @@ namespace BodyWornCamera.Web.Tests
                 Assert.Equal(("Self", "new-pw", User.UserType.Wearer), (user.FirstName, user.Password, user.Type));
                 Assert.Equal("Wendy", db.Users.Single(x => x.Id == other).FirstName);
             }
+            // a new password may hold an asterisk
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/EditUser", Form(("UserID", id.ToString()), ("FirstName", "Self"), ("LastName", "Edited"), ("Email", "edit.wearer@example.test"), ("Password", "new*pw"), ("UserType", "User")))).StatusCode);
+            using (var db = new Entities())
+            {
+                Assert.Equal("new*pw", db.Users.Single(x => x.Id == id).Password);
+            }
 
             Assert.Contains("Delete the user Self Edited", await Page(admin, "User/DeleteUser/" + id));
             Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("User/DeleteUserConfirmed", Form(("Id", id.ToString())))).StatusCode);

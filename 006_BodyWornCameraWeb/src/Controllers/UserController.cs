@@ -149,7 +149,7 @@ namespace BodyWornCamera.Web.Controllers
                             user.FirstName = FirstName;
                             user.LastName = LastName;
                             user.Email = Email;
-                            if (Password != null && !Regex.IsMatch(Password, "[*]+"))
+                            if (Password != null && !Regex.IsMatch(Password, "^[*]+$"))
                             {
                                 user.Password = Password ?? "";
                             }
@@ -270,7 +270,7 @@ namespace BodyWornCamera.Web.Controllers
                     foreach (SettingWebModel webModel in webModelList)
                     {
                         GlobalSetting setting = entities.GlobalSettings.FirstOrDefault(x => x.Id == webModel.GlobalSetting.Id);
-                        if (setting != null && setting.Id != 7 && !Regex.IsMatch(webModel.GlobalSetting.Value, "[*]+") && setting.Value != webModel.GlobalSetting.Value)
+                        if (setting != null && setting.Id != 7 && !Regex.IsMatch(webModel.GlobalSetting.Value, "^[*]+$") && setting.Value != webModel.GlobalSetting.Value)
                         {
                             setting.Value = webModel.GlobalSetting.Value;
                             saveChanges = true;
@@ -317,7 +317,7 @@ namespace BodyWornCamera.Web.Controllers
                 var file = collection?.Files?.FirstOrDefault();
                 if (file != null)
                 {
-                    var filename = Path.Combine(storageTargetDirectoryPath, file.FileName);
+                    var filename = Path.Combine(storageTargetDirectoryPath, Path.GetFileName(file.FileName));
                     using (var fileStream = new FileStream(filename, FileMode.Create))
                     {
                         file.CopyTo(fileStream);

@@ -202,7 +202,7 @@ namespace autorun
             bool found = false;
             foreach (DotNetVer item in DotNetVersions)
             {
-                if (item.ShortVersion.Equals(Ver) || (item.Ver.ToString().Equals(Ver) && item.Installed.Equals("1") && item.Type.Equals(dntype)))
+                if (item.ShortVersion.Equals(Ver) || (item.Ver.ToString().Equals(Ver) && item.Installed.Equals("1") && item.Type == dntype))
                 {
                     found = true;
                     break;
@@ -275,7 +275,7 @@ namespace autorun
                     dnet.Release = sub.GetValue("Release", "").ToString();
 
                     // Without its own Version, the key's child keys are read instead. Each child
-                    // with a Version overwrites the same entry's fields and sets Type to the
+                    // with a Version gets its own entry, with Type set to the
                     // child's name.
                     if (version == "")
                     {
@@ -288,6 +288,7 @@ namespace autorun
 
                             if (version != "" && !verfound)
                             {
+                                dnet = new DotNetVer();
                                 dnet.Ver = new Version(version);
                                 dnet.Type = v;
                                 dnet.SP = verkey.GetValue("SP", "").ToString();

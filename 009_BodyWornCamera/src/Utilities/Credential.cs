@@ -84,8 +84,8 @@ namespace Utilities
             if (!CredRead(Target, _credentialType, 0, out IntPtr CredMarshaled))
             {
                 // Fallback legacy mode
-                Target = $"LegacyGeneric:target={Target}";
-                if (!CredRead(Target, _credentialType, 0, out CredMarshaled))
+                string legacyTarget = $"LegacyGeneric:target={Target}";
+                if (!CredRead(legacyTarget, _credentialType, 0, out CredMarshaled))
                 {
                     errorMessage = $"CredRead call failed: {Marshal.GetLastWin32Error()}";
                     return false;

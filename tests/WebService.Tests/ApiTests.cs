@@ -149,6 +149,23 @@ namespace WebService.Tests
         }
 
         [Fact]
+        public async Task InstallPackageTakesTheSamePendingApkAgain()
+        {
+            for (var i = 0; i < 2; i++)
+            {
+                using var content = new MultipartFormDataContent();
+                content.Add(new ByteArrayContent(TestCameras.CreateApk("com.beltevia.androidencoder", 21, "2.2.0")), "apkFile", "encoder.apk");
+                Assert.Equal(HttpStatusCode.OK, (await _client.PostAsync("api/dock_controller/v1/install_package?deviceId=FILE2", content)).StatusCode);
+            }
+            using var db = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(_fixture.Service.Media, "_database.db"));
+            db.Open();
+            using var pending = db.CreateCommand();
+            pending.CommandText = "SELECT p.Version FROM Devices d JOIN Packages p ON p.Id = d.PendingPackageId WHERE d.DeviceId = $id";
+            pending.Parameters.AddWithValue("$id", "FILE2");
+            Assert.Equal("2.2.0", pending.ExecuteScalar());
+        }
+
+        [Fact]
         public async Task OnlyUndockedDevicesCanBeForgotten()
         {
             Assert.Equal(HttpStatusCode.BadRequest, (await _client.DeleteAsync("api/dock_controller/v1/encoders/FILE1")).StatusCode);

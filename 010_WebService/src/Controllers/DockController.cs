@@ -413,7 +413,7 @@ namespace WebService.Controllers
 
 				// Delete the old package only when this device is the only one bound to it. A
 				// package shared with other devices stays pending for them.
-				if (oldPackage?.Devices?.All(x => x.DeviceId == deviceId) == true)
+				if (!ReferenceEquals(oldPackage, package) && oldPackage?.Devices?.All(x => x.DeviceId == deviceId) == true)
 				{
 					_context.Packages.Remove(oldPackage);
 				}

@@ -52,7 +52,7 @@ namespace WebService.Extensions
 			bool httpsEndpointExists = false;
 			foreach (var config in secureEndpoints)
 			{
-				httpsEndpointExists = httpsEndpointExists || ApplyEndpoint (config.Value, options, environment, webOptions, logger);
+				httpsEndpointExists = ApplyEndpoint (config.Value, options, environment, webOptions, logger) || httpsEndpointExists;
 			}
 
 			// HTTP endpoints are dropped only when DisableHttpEndpoints is set and at least one

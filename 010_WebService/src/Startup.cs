@@ -1,4 +1,5 @@
 using System.IO;
+using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using FlakeyBit.DigestAuthentication.AspNetCore;
@@ -113,9 +114,9 @@ namespace WebService
                 // injects support for digest authentication
                 services.AddScoped<IUsernameHashedSecretProvider, HttpDigestProvider>();
                 // The scheme name passed here becomes the default scheme used by
-                // UseAuthentication.
+                // UseAuthentication. The nonce secret is generated randomly for each process start.
                 services.AddAuthentication("Digest").AddDigestAuthentication(DigestAuthenticationConfiguration.Create(
-                    "nonceSecret",
+                    System.Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)),
                     AppOptions.HttpRealm, 3600, false, 10));
             }
             else if (AppOptions.HttpAuthMode is HttpAuthMode.Basic)

@@ -242,6 +242,7 @@ namespace Dashboard.Helpers
             catch (Exception e)
             {
                 LogHelper.log("SetMessageEncryption: ", "Error updating Config file " + e.Message);
+                IsChanged = false;
             }
 
             return IsChanged;

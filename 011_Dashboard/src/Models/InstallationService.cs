@@ -3698,13 +3698,11 @@ namespace Dashboard.Models
                     Directory.CreateDirectory(targetDownloadFolder);
                 }
 
-                // File.Copy does not overwrite, so the first APK already present stops the
-                // remaining copies; the error is logged.
                 string[] fileNames = Directory.GetFiles(Path.Combine(Global.RootFolder, @"bin"), "Illustra-*.apk");
                 for (int i = 0; i < fileNames.Length; i++)
                 {
                     // ...copy it to the APK directory
-                    File.Copy(fileNames[i], Path.Combine(targetDownloadFolder, Path.GetFileName(fileNames[i])));
+                    File.Copy(fileNames[i], Path.Combine(targetDownloadFolder, Path.GetFileName(fileNames[i])), true);
                     LogHelper.log("CopyIllustrasAPK", "APK file  copied in to  :  " + targetDownloadFolder);
                 }
             }
@@ -3729,7 +3727,7 @@ namespace Dashboard.Models
                 string[] fileNames = Directory.GetFiles(Path.Combine(Global.RootFolder, @"bin\"), "Privacy-Notice*.pdf");
                 for (int i = 0; i < fileNames.Length; i++)
                 {
-                    File.Copy(fileNames[i], Path.Combine(targetDockControllerPrivacyFolder, Path.GetFileName(fileNames[i])));
+                    File.Copy(fileNames[i], Path.Combine(targetDockControllerPrivacyFolder, Path.GetFileName(fileNames[i])), true);
                     LogHelper.log("CopyBwcPrivacyFile", "PDF file copied in to  :  " + targetDockControllerPrivacyFolder);
                 }
             }

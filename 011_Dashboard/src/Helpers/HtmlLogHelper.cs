@@ -93,6 +93,10 @@ namespace Dashboard.Helpers
                     // Splits on the first colon only, so a value that holds colons stays whole.
                     // For example, "/DIR:C:\Apps" gives "/DIR" and "C:\Apps".
                     string[] result1 = fileName.Split(new[] { ":" }, 2, StringSplitOptions.None);
+                    if (result1.Length < 2)
+                    {
+                        continue;
+                    }
                     // This match is case-sensitive, because the key is not upper-cased here. Any
                     // key containing "/F" is shown as the selected product.
                     if (result1[0].Contains("/F"))

@@ -348,6 +348,8 @@ namespace Dashboard.Helpers
                 w3svc.Stop();
                 w3svc.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 3, 0));
 
+                try
+                {
                 LogHelper.log("WebAdminSetApppoolIdentity: ", " setting apppool identity for " + applicationName + " to " + domain + "\\" + username);
                 using (ServerManager _servermanager = new ServerManager())
                 {
@@ -389,8 +391,12 @@ namespace Dashboard.Helpers
                     LogHelper.log("WebAdminSetApppoolIdentity", "Commit changes");
                     _servermanager.CommitChanges();
                 }
-                w3svc.Start();
-                w3svc.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 3, 0));
+                }
+                finally
+                {
+                    w3svc.Start();
+                    w3svc.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 3, 0));
+                }
 
                 // A new ServerManager is opened after W3SVC restarts so the pool state is read
                 // from the running service.

@@ -273,9 +273,9 @@ namespace Dashboard.Helpers
                 Where(a => a.attr != null && a.attr.Value == installState.ProductID.ToString()). //find the product we're looking for 
                 Select(a => a.node).
                 Where(node => (string)node.Element("InstallResult") == "0" && //install was successful
-                            (string)node.Element("InstallState") == "Installed" && //installed
+                            (string)node.Element("InstallState") == "true" && //installed
                             (string)node.Element("MajorVersion") == installState.MajorVersion.ToString() &&
-                            (string)node.Element("MinorVersion") == installState.MinorVersion.ToString() &&
+                            (string)node.Element("MinorVersion") == (installState.MinorVersion.ToString() == "0" ? "00" : installState.MinorVersion.ToString()) &&
                             (string)node.Element("Build") == installState.Build.ToString() &&
                             (string)node.Element("Revision") == installState.Revision.ToString() &&
                             (string)node.Element("ServicePack") == installState.ServicePack &&
@@ -287,8 +287,8 @@ namespace Dashboard.Helpers
             // own values.
             if (productNodes != null && productNodes.Count() > 0)
             {
-                installState.InstallDate = productNodes.FirstOrDefault().Element("InstallDate").ToString();
-                installState.InstallLog = productNodes.FirstOrDefault().Element("InstallLog").ToString();
+                installState.InstallDate = productNodes.FirstOrDefault().Element("InstallDate").Value;
+                installState.InstallLog = productNodes.FirstOrDefault().Element("InstallLog").Value;
             }
         }
 

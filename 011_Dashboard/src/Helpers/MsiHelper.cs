@@ -177,9 +177,9 @@ namespace Dashboard.Helpers
                 dbLimit = 51;
             }
 
-            // Major and minor are compared separately. For VictorWebService, 3.41 and 2.10 qualify
+            // The version must not exceed the major.minor limit. For VictorWebService, 3.41 and 2.10 qualify
             // but 3.42 does not; for other components, 2.51 qualifies but 2.52 and 3.0 do not.
-            if (cccTemp.Major <= dmLimit  && cccTemp.Minor <= dbLimit)
+            if (cccTemp.Major < dmLimit || (cccTemp.Major == dmLimit && cccTemp.Minor <= dbLimit))
             {
                 // The version check and this lookup sit outside the try, so their exceptions reach
                 // the caller.

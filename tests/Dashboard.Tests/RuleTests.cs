@@ -15,7 +15,7 @@ namespace Dashboard.Tests
 
         [Theory]
         [InlineData("Ab1!xyz", 0, eStrengthCategory.Weak)]
-        [InlineData("abcdefgh", 8, eStrengthCategory.Weak)]
+        [InlineData("abcdefgh", 0, eStrengthCategory.Weak)]
         [InlineData("Tr0ub4dor&3xyz", 100, eStrengthCategory.Strong)]
         public void PassphraseStrength(string phrase, int score, eStrengthCategory category)
         {

@@ -46,8 +46,8 @@ namespace Dashboard.Helpers
             //sum points for size and variety of characters
             int startingScore = phrase.Length * LEN_STRENGTH_MULT;
             startingScore += (wordCount - 1) * GEN_STRENGTH_MULT;
-            startingScore += (phrase.Length - counts.UpperCaseChars) * GEN_STRENGTH_MULT;
-            startingScore += (phrase.Length - counts.LowerCaseChars) * GEN_STRENGTH_MULT;
+            startingScore += counts.UpperCaseChars > 0 ? (phrase.Length - counts.UpperCaseChars) * GEN_STRENGTH_MULT : 0;
+            startingScore += counts.LowerCaseChars > 0 ? (phrase.Length - counts.LowerCaseChars) * GEN_STRENGTH_MULT : 0;
             startingScore += counts.Numbers * LEN_STRENGTH_MULT;
             startingScore += counts.Symbols * 6;
             startingScore += counts.NumbersOrSymbolsInWords * GEN_STRENGTH_MULT;

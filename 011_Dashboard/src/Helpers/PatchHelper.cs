@@ -36,7 +36,8 @@ namespace Dashboard.Helpers
                     {
                         sqlSrvConnectionString = sqlSrvConnectionString.Replace("Catalog=master", "Catalog=ACVSCore");
                     }
-                    if (!String.IsNullOrWhiteSpace(sqlSrvConnectionString))
+                    if (!String.IsNullOrWhiteSpace(sqlSrvConnectionString)
+                        && xmlDoc.SelectSingleNode("//connectionStrings/add[@name='AD.Enterprise.Server.DataServiceLayer.POS.DataServiceObjects']") == null)
                     {
                         XmlNode XMLnode = xmlDoc.CreateNode(XmlNodeType.Element, "add", "");
                         XmlAttribute nameAttribute = xmlDoc.CreateAttribute("name");

@@ -97,6 +97,7 @@ namespace Dashboard.Helpers
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.WorkingDirectory = ourPath;
                 process.Start();
+                process.StandardOutput.ReadToEnd();
                 process.WaitForExit(); // Waits here for the process to exit.
                 int exitCode = process.ExitCode;
                 return exitCode;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Dashboard.Helpers;
 using Dashboard.Models;
 using Xunit;
@@ -21,6 +22,25 @@ namespace Dashboard.Tests
         {
             Assert.Equal(score, PassphraseStrengthCalc.CalculateStregnth(phrase, out var found, 8));
             Assert.Equal(category, found);
+        }
+
+        [Fact]
+        public void SqlAuthenticationConnectionsCarryTheSqlLogin()
+        {
+            var integrated = ParamComponents.Parameters.First(c => c.Name == ParameterNames.IntegratedSecurity);
+            var user = ParamComponents.Parameters.First(c => c.Name == ParameterNames.SQLServerUsername && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer));
+            var password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.SQLServerPassword && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer));
+            var saved = (integrated.Value, user.Value, password.Value);
+            try
+            {
+                (integrated.Value, user.Value, password.Value) = ("FALSE", "sa", "sql-pw");
+                var builder = new System.Data.SqlClient.SqlConnectionStringBuilder(SqlHelper.GetConnectionString("master", "srv"));
+                Assert.Equal((false, "sa", "sql-pw"), (builder.IntegratedSecurity, builder.UserID, builder.Password));
+            }
+            finally
+            {
+                (integrated.Value, user.Value, password.Value) = saved;
+            }
         }
 
         [Theory]

@@ -1159,7 +1159,7 @@ namespace Dashboard.Helpers
 
         internal static string GetConnectionString(string initialCatalog, string instance = null, int timeout = SqlHelper.CONNECTION_TIMEOUT)
         {
-            // Adds no user name or password, only the integrated-security flag. Pooling is off, so
+            // Adds the SQL user name and password only when integrated security is off. Pooling is off, so
             // closing a connection ends its server session at once. A blank instance leaves
             // DataSource unset.
             bool integratedFlag = ParamComponents.Parameters.First(c => c.Name == ParameterNames.IntegratedSecurity).Value == "FALSE" ? false : true;
@@ -1178,6 +1178,12 @@ namespace Dashboard.Helpers
             }
 
             connStrBuilder.IntegratedSecurity = integratedFlag;
+
+            if (!integratedFlag)//Add username and password to the connection string if Windows Authentication is disabled
+            {
+                connStrBuilder["User Id"] = ParamComponents.Parameters.First(c => c.Name == ParameterNames.SQLServerUsername && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value;
+                connStrBuilder["Password"] = ParamComponents.Parameters.First(c => c.Name == ParameterNames.SQLServerPassword && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value;
+            }
             connStrBuilder.Pooling = false;
             return connStrBuilder.ConnectionString;
         }
@@ -1819,7 +1825,7 @@ namespace Dashboard.Helpers
             {
                 LogHelper.log("IsSystemAuditConversionComplete", "ERROR: Failed to connect to databse: " + exception.Message);
             }
-            return (Convert.ToInt32(systemAuditList[0]) == 0);
+            return (systemAuditList.Any() && Convert.ToInt32(systemAuditList[0]) == 0);
         }
 
         public static bool IsSystemJournalConversionComplete()

@@ -57,7 +57,7 @@ namespace Dashboard.Models
                     Dashboard.Helpers.RegistryHelper.GetRegString(
                         @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{" + _productCode + "}", "DisplayVersion");
 
-                // The fixed entry is consulted only when a product code exists but has no
+                // The fixed entry is consulted when the product code's entry has no
                 // DisplayVersion.
                 if (!string.IsNullOrEmpty(_displayVersion))
                 {
@@ -78,8 +78,14 @@ namespace Dashboard.Models
                 }
             }
 
-            // With no product code at all, the fixed entry is never read and the result is
-            // 0.0.0.0.
+            // With no product code at all, the fixed entry is read directly.
+            string _redistVersion = Dashboard.Helpers.RegistryHelper.GetRegString(
+                @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\ADSDK Redistributable", "DisplayVersion");
+
+            if (!string.IsNullOrEmpty(_redistVersion))
+            {
+                return VersionParser.Parse(_redistVersion);
+            }
             return new Version(0, 0, 0, 0);
         }
     }

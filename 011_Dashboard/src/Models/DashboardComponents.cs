@@ -74,7 +74,10 @@ namespace Dashboard.Models
                 {
                     lock (_locker)
                     {
-                        LoadDashboardProducts();
+                        if (!_prerequisites.Any())
+                        {
+                            LoadDashboardProducts();
+                        }
                     }
                 }
 

@@ -62,6 +62,7 @@ namespace Dashboard.Models
 
                 //Remove ReadOnly Attribute if set.
                 FileHelper.RemoveReadOnlyAttribute(ExeFileToUse);
+                FileHelper.RemoveReadOnlyAttribute(configFilePathToUse);
 
                 //Map configuration values to your config file
                 ConfigurationFile = ConfigurationManager.OpenExeConfiguration(ExeFileToUse);

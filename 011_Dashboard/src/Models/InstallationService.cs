@@ -457,6 +457,7 @@ namespace Dashboard.Models
                                                                             c.NeedsInstall &&
                                                                             c.PrerequisiteType != PrerequisiteTypes.SqlExpress &&
                                                                             c.PrerequisiteType != PrerequisiteTypes.SqlExpressDecompress &&
+                                                                            c.PrerequisiteType != PrerequisiteTypes.SqlExpressUpgrade &&
                                                                             !string.IsNullOrWhiteSpace(c.InstallFullFileName)).ToArray();
 
                 postReqs = DashboardComponents.Prerequisites.Where(c => c.IsPostrequisite &&

@@ -243,7 +243,7 @@ namespace Dashboard.Models
                         {   
                             LogHelper.log("The computer OS is Windows 11 ", "will use Windows 11 cab file. ");
                             string source = @"Prerequisites\Microsoft .NET Framework V3.5 SP1\Win11";
-                            path = "\"" + source + "\"";
+                            path = "\"" + Path.Combine(parentFolder, source) + "\"";
                         }
                         else if (RegistryHelper.IsWindows10() || RegistryHelper.IsServer("Windows Server 2016") || RegistryHelper.IsServer("Windows Server 2019"))
                         {
@@ -854,7 +854,9 @@ namespace Dashboard.Models
                         {
                             Thread.Sleep(1000);
                             LogHelper.log("Retry:  ", "last attempt failed ERROR_INSTALL_ALREADY_RUNNING");
-                            intreturnCode = (int)MsiInterop.MsiInstallProduct(launchArgs.File, startInfo.Arguments);
+                            intreturnCode = launchArgs.InstallType == InstallTypes.Repair
+                                ? (int)MsiInterop.MsiReinstallProduct(GetProductCode(launchArgs), MsiReinstallMode.Repair)
+                                : (int)MsiInterop.MsiInstallProduct(launchArgs.File, startInfo.Arguments);
                             LogHelper.log("Exit Code:", intreturnCode.ToString(CultureInfo.InvariantCulture));
                         }
                         if (new[] { 3010, 1641 }.Contains(intreturnCode))
@@ -909,7 +911,7 @@ namespace Dashboard.Models
                 // If the ProductCode is not present we will get back string.empty. This is okay because if the user passes us
                 // just an empty guid, we will throw an exception causing a failure. This way, we will be able to move on to the
                 // next install line item.
-                if (string.IsNullOrEmpty(productCode))
+                if (productCode == "{}")
                 {
                     return true;
                 }

@@ -741,7 +741,7 @@ namespace Dashboard.Models
 
 			try
 			{
-                ParameterValue = parameter.Split('=')[1];
+                ParameterValue = parameter.Split(new[] { '=' }, 2)[1];
 			}
 			catch (IndexOutOfRangeException)
 			{

@@ -209,11 +209,11 @@ namespace Dashboard.Models
             {
                 if (regValue.Contains("-preview"))
                 {
-                    string part1 = regValue.Substring(0, regValue.IndexOf("-preview"));
-                    string part2 = regValue.Substring(regValue.IndexOf("-preview") + 1);
-                    regValue = part1 + part2.Substring(part2.IndexOf("."));
                     try
                     {
+                        string part1 = regValue.Substring(0, regValue.IndexOf("-preview"));
+                        string part2 = regValue.Substring(regValue.IndexOf("-preview") + 1);
+                        regValue = part1 + part2.Substring(part2.IndexOf("."));
                         v = new Version(regValue);
                     }
                     catch (Exception)
@@ -437,7 +437,7 @@ namespace Dashboard.Models
                     if (!string.IsNullOrEmpty(sCurrentVersionUninstallInfo))
                     {
                         couchDBInstaller = sCurrentVersionUninstallInfo;
-                        if (File.Exists(couchDBInstaller))
+                        if (!File.Exists(couchDBInstaller.Replace("\"", String.Empty)))
                         {
                             LogHelper.log("UninstallCouchDBTest", "Unable to find cached installer for CouchDB at location " + couchDBInstaller);
                         }

@@ -41,7 +41,7 @@ namespace Dashboard.Models
                         // but have a proceeding tag 
                         // e.g. MICROSOFT##SQLEXPRESS129
                         string _sqlExpressInstanceName =
-                             _caseUninsensativeInstanceNames.First(c => c.Contains("SQLEXPRESS"));
+                             _caseUninsensativeInstanceNames.First(c => c == "SQLEXPRESS");
 
                         // Now figure out what the version is
                         // Base: SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL

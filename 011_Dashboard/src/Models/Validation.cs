@@ -24,6 +24,12 @@ namespace Dashboard.Models
         private static int UpdateServerPort = 8989;
 
         /// <summary>
+        /// Password values already written back with their quotes doubled. A later validation pass
+        /// reads such a value as entered, so its quotes are not doubled again.
+        /// </summary>
+        private static readonly HashSet<string> EscapedPasswords = new HashSet<string>();
+
+        /// <summary>
         /// Returns false exactly when the FireFramework install file exists, and true otherwise.
         /// </summary>
         public static bool UserHasIntegrations()
@@ -975,6 +981,7 @@ namespace Dashboard.Models
                 if (!localAccount)
                 {
                     string passwd = ParamComponents.Parameters.First(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(ComponentId.CcureGoWebService)).Value;
+                    if (EscapedPasswords.Contains(passwd)) passwd = passwd.Replace("\"\"", "\"");
 
                     if (string.IsNullOrEmpty(passwd))
                     {
@@ -993,10 +1000,9 @@ namespace Dashboard.Models
                             passwd = passwd.Substring(0, count) + "\"\"" + passwd.Substring(count + 1);
                             count = passwd.IndexOf("\"", count + 2);
                         }
+                        EscapedPasswords.Add(passwd);
 
                         // The escaped text replaces the stored value on every matching parameter.
-                        // Running this validation again on the stored value doubles each quote
-                        // again, so a""b becomes a""""b.
                         foreach (var param in ParamComponents.Parameters.Where(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(ComponentId.CcureGoWebService)))
                         {
                             param.Value = passwd;
@@ -1062,6 +1068,7 @@ namespace Dashboard.Models
                                                                                 && c.ComponentFormat.ContainsKey(ComponentId.VictorWebService)).Value;
                     string password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.WebServicePassword
                                                                                 && c.ComponentFormat.ContainsKey(ComponentId.VictorWebService)).Value;
+                    if (EscapedPasswords.Contains(password)) password = password.Replace("\"\"", "\"");
 
                     if (string.IsNullOrEmpty(username))
                     {
@@ -1138,6 +1145,7 @@ namespace Dashboard.Models
                                 password = password.Substring(0, count) + "\"\"" + password.Substring(count + 1);
                                 count = password.IndexOf("\"", count + 2);
                             }
+                            EscapedPasswords.Add(password);
 
                             foreach (var param in ParamComponents.Parameters.Where(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(ComponentId.VictorWebService)))
                             {
@@ -1431,6 +1439,7 @@ namespace Dashboard.Models
                     returnVal = false;
                 }
                 password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(webClientComponent)).Value;
+                if (EscapedPasswords.Contains(password)) password = password.Replace("\"\"", "\"");
 
                 if (string.IsNullOrWhiteSpace(password))
                 {
@@ -1451,6 +1460,7 @@ namespace Dashboard.Models
                         count = password.IndexOf("\"", count + 2);
 
                     }
+                    EscapedPasswords.Add(password);
 
                     // Push it back into the place it was retrieved from
                     foreach (var param in ParamComponents.Parameters.Where(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(webClientComponent)))
@@ -1695,6 +1705,7 @@ namespace Dashboard.Models
 
             if (returnVal && DashboardComponents.Features[ComponentId.VictorExpress].IsInstalled)
             {
+                returnVal = false;
                 errorMessage = string.Format(Resources.UnifiedWebValidationVictorExpressInstalled, CcureNameHelper.CCUREBRANDNAME);
             }
 
@@ -1736,6 +1747,7 @@ namespace Dashboard.Models
             bool WindowsAuth = (ParamComponents.Parameters.First(c => c.Name == ParameterNames.IntegratedSecurity && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value == "TRUE");
             string userName = ParamComponents.Parameters.First(c => c.Name == ParameterNames.VasLocalServiceAccount && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value.Trim();
             string password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.VasServicePassword && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value.Trim();
+            if (EscapedPasswords.Contains(password)) password = password.Replace("\"\"", "\"");
 
             // The double negative reads: the ISO type is AllVictorOnly. With that ISO, an
             // installed CCure 9000 client blocks VAS.
@@ -2022,9 +2034,9 @@ namespace Dashboard.Models
             }
 
             // This runs whatever the outcome above. It reads the first VasServicePassword of any
-            // component and writes the escaped value back to all of them, so repeated calls double
-            // the quotes again.
+            // component and writes the escaped value back to all of them.
             string tmpServicePassword = ParamComponents.Parameters.First(c => c.Name == ParameterNames.VasServicePassword).Value;
+            if (EscapedPasswords.Contains(tmpServicePassword)) tmpServicePassword = tmpServicePassword.Replace("\"\"", "\"");
 
             // Escape any quotes inside the string to prevent inject and pass the singular checkoff
             if (tmpServicePassword.Contains("\""))
@@ -2036,6 +2048,7 @@ namespace Dashboard.Models
                     tmpServicePassword = tmpServicePassword.Substring(0, count) + "\"\"" + tmpServicePassword.Substring(count + 1);
                     count = tmpServicePassword.IndexOf("\"", count + 2);
                 }
+                EscapedPasswords.Add(tmpServicePassword);
 
                 // Push it back into the place it was retrieved from
                 foreach (var param in ParamComponents.Parameters.Where(c => c.Name == ParameterNames.VasServicePassword))

@@ -37,7 +37,7 @@ namespace Dashboard.Models
                 return (new Version(0, 0, 0, 0));
             }
             // A malformed string throws here instead of giving 0.0.0.0.
-            return new Version(_ccureWebClientVersion);
+            return VersionParser.Parse(_ccureWebClientVersion);
         }
     }
 }

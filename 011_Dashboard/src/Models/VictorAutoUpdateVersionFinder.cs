@@ -15,9 +15,9 @@ namespace Dashboard.Models
             }
             else
             {
-                 // The Version constructor throws on a string that is not in
+                 // VersionParser.Parse throws on a string that is not in
                  // major.minor[.build[.revision]] form, and nothing here catches it.
-                 return new Version(_serverInstalledVersion);
+                 return VersionParser.Parse(_serverInstalledVersion);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Dashboard.Models
             }
             else
             {
-                return new Version(_clientInstalledVersion);
+                return VersionParser.Parse(_clientInstalledVersion);
             }
         }
     }

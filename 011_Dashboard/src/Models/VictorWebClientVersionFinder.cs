@@ -30,7 +30,7 @@ namespace Dashboard.Models
                 _victorWebClientversion = "3.0.0.0";
                 Helpers.LogHelper.log("GetVictorWebClientVersion", "Convert legacy versioning from '4.7.1.6' to '3.0.0.0' to insure proper upgrading");
             }
-            return (new Version(_victorWebClientversion));
+            return (VersionParser.Parse(_victorWebClientversion));
         }
     }
 }

@@ -103,7 +103,7 @@ namespace Dashboard.MsiWrapper
         {
             get
             {
-                switch (this.Field3)
+                switch (this.Field4)
                 {
                     case "1":
                         return true;

@@ -1230,6 +1230,7 @@ namespace Dashboard.Views
 				this.chkvictorClientAutoUpdatePackage.IsEnabled = false;
 				this.chkvictorClientAutoUpdatePackage.IsChecked = false;
 			}
+			this.btnNext.IsEnabled = this.AllowNextNavigation();
 		}
 
 		private void chkCcureAutoUpdate_Click(object sender, RoutedEventArgs e)
@@ -1974,7 +1975,7 @@ namespace Dashboard.Views
 		private bool IsSDKModify()
 		{
 			// True only when every entry in Features passes the check.
-			return DashboardComponents.Features.All(c => c.Key != ComponentId.SqlServer && c.Value.InstallType == InstallTypes.Repair);
+			return DashboardComponents.Features.All(c => c.Key == ComponentId.SqlServer || c.Value.InstallType == InstallTypes.Repair);
 		}
 		/// <summary>
 		/// Verify the check box selections are valid
@@ -2177,6 +2178,7 @@ namespace Dashboard.Views
         private void chkFreeSwitch_Click(object sender, RoutedEventArgs e)
         {
 			DashboardComponents.Features[ComponentId.Freeswitch].IsSelectedForInstall = this.chkFreeSwitch.IsChecked.HasValue && this.chkFreeSwitch.IsChecked.Value;
+			this.btnNext.IsEnabled = this.AllowNextNavigation();
 		}
 	}
 }

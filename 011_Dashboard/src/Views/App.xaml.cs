@@ -124,6 +124,7 @@ namespace Dashboard.Views
                 LogHelper.log("Main", "Detected 32-bit operating system. Dashboard aborted");
                 MessageBox.Show(Dashboard.Properties.Resources.Setup32BitFailureMsg, Dashboard.Properties.Resources.SetupErrorTitle);
                 Application.Current.Shutdown();
+                return;
             }
 
             LogHelper.log("Main", $"Is Windows Server = {Global.IsWindowsServer()}");
@@ -136,6 +137,7 @@ namespace Dashboard.Views
                 var regists = RegistryHelper.GetRegString(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion", "ProductName");
                 MessageBox.Show(string.Format(Dashboard.Properties.Resources.SetupOSWarning, regists), Dashboard.Properties.Resources.Install, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 Application.Current.Shutdown();
+                return;
             }
 
             // The SP1 check runs only when base 3.5 is present, so at most one of the two warnings
@@ -170,6 +172,7 @@ namespace Dashboard.Views
                 LogHelper.log("Main", ".Net 4.8 is not installed.");
                 MessageBox.Show(Dashboard.Properties.Resources.DotNet48Missing, Dashboard.Properties.Resources.SetupErrorTitle);
                 Application.Current.Shutdown();
+                return;
             }
 
             var processHelper = new ProcessHelper();

@@ -41,13 +41,18 @@ namespace Dashboard.Views
             {
                 string installDrive = null;
                 // Takes the first character of the trimmed install folder as the drive, e.g. "
-                // C:\Program Files" gives "C". The text must be non-empty, or Substring throws.
+                // C:\Program Files" gives "C". An empty folder text fails validation.
                 Application.Current.Dispatcher.Invoke(() =>
-                    installDrive = txtInstallFolder.Text.TrimStart().Substring(0, 1)
+                    installDrive = txtInstallFolder.Text.TrimStart().Length > 0 ? txtInstallFolder.Text.TrimStart().Substring(0, 1) : string.Empty
                 );
+                if (installDrive.Length == 0)
+                {
+                    errorMessage = Properties.Resources.InstallLocationValidation;
+                    isValid = false;
+                }
                 // Once the user has chosen to continue without enough space, the space check is
                 // skipped on every later call.
-                if (!_noDiscSpaceContinueAnyway)
+                if (isValid && !_noDiscSpaceContinueAnyway)
                 {
                     var isEnoughSpace = validator.IsEnoughSpace(installDrive, out errorMessage, out var userPromptMessage);
                     if (!isEnoughSpace && allowGuiInteraction)
@@ -110,7 +115,7 @@ namespace Dashboard.Views
                     isValid = validator.IsComponentConfigValid(ComponentId.ADSDKSetup, out errorMessage);
                 }
 
-                if (DashboardComponents.Features[ComponentId.VictorApplicationServer].IsSelectedForInstall)
+                if (isValid && DashboardComponents.Features[ComponentId.VictorApplicationServer].IsSelectedForInstall)
                 {
                     isValid = validator.IsComponentConfigValid(ComponentId.VictorApplicationServer, out errorMessage);
                     // A valid result with a non-empty message is a warning, not an error. The user

@@ -37,7 +37,7 @@ namespace Dashboard.Views
 
             var stream = new MemoryStream();
 
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                 new Action(() => source.Save(stream, DataFormats.Rtf)));
 
             stream.Seek(0, SeekOrigin.Begin);
@@ -54,9 +54,7 @@ namespace Dashboard.Views
 
                 var stream = new MemoryStream();
 
-                XamlWriter.Save(source, stream);
-
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                     new Action(() => source.Save(stream, DataFormats.XamlPackage)));
 
                 stream.Position = 0;

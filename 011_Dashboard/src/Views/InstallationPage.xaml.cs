@@ -406,19 +406,14 @@ Click NO to simulate the install", "", MessageBoxButton.YesNo) == MessageBoxResu
                         case InstallationService.InstallReturnCodes.ErrorUninstallingFreeSwitch:
                             throw new Exception(Properties.Resources.ErrorUninstallingFreeSWITCH);
                         case InstallationService.InstallReturnCodes.ErrorUninstallingVictorExpress:
-                            break;
+                            throw new Exception(Properties.Resources.GeneralUninstallFailure);
                         case InstallationService.InstallReturnCodes.ErrorInstallingPostInstallConfiguration:
-                            break;
                         case InstallationService.InstallReturnCodes.ErrorConfiguringApplicationServer:
-                            break;
                         case InstallationService.InstallReturnCodes.ErrorConfiguringApplicationServerBackup:
-                            break;
                         case InstallationService.InstallReturnCodes.ErrorWithApplicationServer:
-                            break;
                         case InstallationService.InstallReturnCodes.ErrorApplicationServerVersionIsTooNew:
-                            break;
                         case InstallationService.InstallReturnCodes.CommunicationsError:
-                            break;
+                            throw new Exception(string.IsNullOrEmpty(postInstallErrorMessage) ? Properties.Resources.GeneralErrorMessage : postInstallErrorMessage);
 
                     }
                 }).ContinueWith((task) =>
@@ -1091,6 +1086,8 @@ Click NO to simulate the install", "", MessageBoxButton.YesNo) == MessageBoxResu
                 // Progress comes back through Zip_SaveProgress.
                 var thread = new Thread(new ParameterizedThreadStart(delegate (object t)
                 {
+                try
+                {
                 using (var zipper = new ZipFile())
                 {
                     foreach (var feature in DashboardComponents.Features.Where(c =>
@@ -1107,6 +1104,16 @@ Click NO to simulate the install", "", MessageBoxButton.YesNo) == MessageBoxResu
                     zipper.AddFile(Path.Combine(zipFolder, "UnifiedInstallDashboard.log"), string.Empty);
                     zipper.SaveProgress += Zip_SaveProgress;
                     zipper.Save(zipFile);
+                }
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.log("btnExportLogs_Click", "Exception " + ex.ToString());
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                    {
+                        zipProgressBar.Visibility = Visibility.Collapsed;
+                        MessageBox.Show(ex.Message, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+                    }));
                 }
                 }));
                 thread.IsBackground = true;

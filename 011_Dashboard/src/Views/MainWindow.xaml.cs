@@ -144,8 +144,14 @@ namespace Dashboard.Views
                         foreach (var subArgument in silentFeature.SubArguments)
                         {
                             // Just go through all parameters, see if name matches and parameter is pertinent to that feature.
-                            var parameter = Models.ParamComponents.Parameters.First(c => c.Name.ToString().Equals(subArgument.Name, StringComparison.InvariantCultureIgnoreCase)
+                            var parameter = Models.ParamComponents.Parameters.FirstOrDefault(c => c.Name.ToString().Equals(subArgument.Name, StringComparison.InvariantCultureIgnoreCase)
                                                                                         && c.ComponentFormat.Keys.Contains(feature.Key));
+                            if (parameter == null)
+                            {
+                                // Command Line not valid - exit application
+                                System.Environment.Exit((int)InstallationService.InstallReturnCodes.InvalidSilentCommand);
+                                return;
+                            }
                             
 
                             parameter.Value = subArgument.Value;
@@ -454,15 +460,15 @@ namespace Dashboard.Views
                     {
                         OnMove_NextScreen(new Models.NavigationArgs { SourcePage = Models.NavigationPages.Main, DestinationPage = Models.NavigationPages.QuickSelect });
                     }
-                    if ((Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CCureWebOnly))
+                    else if ((Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CCureWebOnly))
                     {
                         OnMove_NextScreen(new Models.NavigationArgs { SourcePage = Models.NavigationPages.Main, DestinationPage = Models.NavigationPages.AdvancedSelection });
                     }
-                    if ((Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CCureWebandVictorWebServiceOnly))
+                    else if ((Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CCureWebandVictorWebServiceOnly))
                     {
                         OnMove_NextScreen(new Models.NavigationArgs { SourcePage = Models.NavigationPages.Main, DestinationPage = Models.NavigationPages.QuickSelect });
                     }
-                    if (Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CCurePartnersSDK ||
+                    else if (Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.CCurePartnersSDK ||
                             Helpers.IsoHelper.GetIsoType() == Helpers.IsoHelper.IsoTypes.victorPartnersSDK)
                     {
                         OnMove_NextScreen(new Models.NavigationArgs { SourcePage = Models.NavigationPages.Main, DestinationPage = Models.NavigationPages.AdvancedSelection });

@@ -135,11 +135,11 @@ namespace Dashboard.Views
                 }
                 else if (IsoHelper.GetIsoType() == IsoHelper.IsoTypes.CCureWebOnly)
                 {
-                    NextScreen(new NavigationArgs { SourcePage = NavigationPages.QuickSelect, DestinationPage = NavigationPages.AdvancedSelection });
+                    Loaded += (s, e) => NextScreen(new NavigationArgs { SourcePage = NavigationPages.QuickSelect, DestinationPage = NavigationPages.AdvancedSelection });
                 }
                 else if (IsoHelper.GetIsoType() == IsoHelper.IsoTypes.ElectronClientOnly)
                 {
-                    NextScreen(new NavigationArgs { SourcePage = NavigationPages.QuickSelect, DestinationPage = NavigationPages.AdvancedSelection });
+                    Loaded += (s, e) => NextScreen(new NavigationArgs { SourcePage = NavigationPages.QuickSelect, DestinationPage = NavigationPages.AdvancedSelection });
                     SetFormLayout(IsoHelper.IsoTypes.ElectronClientOnly);
                 }
                 else if (IsoHelper.GetIsoType() == IsoHelper.IsoTypes.BodyWornCamera)
@@ -148,7 +148,7 @@ namespace Dashboard.Views
                 }
                 else if (IsoHelper.GetIsoType() == IsoHelper.IsoTypes.CCureWebandVictorWebServiceOnly)
                 {
-                    NextScreen(new NavigationArgs { SourcePage = NavigationPages.QuickSelect, DestinationPage = NavigationPages.AdvancedSelection });
+                    Loaded += (s, e) => NextScreen(new NavigationArgs { SourcePage = NavigationPages.QuickSelect, DestinationPage = NavigationPages.AdvancedSelection });
                 }
                 else
                 {

@@ -772,12 +772,16 @@ namespace Dashboard.Views
 
         private void btnNext_Click(object sender, RoutedEventArgs e)
         {
-            // Pending install operations are shown first. Their OK button goes to the EULA without
-            // copying the command-line folder values.
+            // Pending install operations are shown first. The command-line folder values are
+            // copied before their OK button goes to the EULA.
             KeyValuePair<InstallOperationId, InstallOperation>[] matchedOperations = InstallOperations.Operations.Where(c => c.Value.IsSelectedToRun).ToArray();
 
             if (matchedOperations.Any())
             {
+                if (Dashboard.Helpers.Global.IsCommandLineConfigurationMode)
+                {
+                    SetSilentInstallValues();
+                }
                 this.DisplayInstallOperationMessage(matchedOperations);
             }
 
@@ -1092,7 +1096,7 @@ namespace Dashboard.Views
             panelShadow.Visibility = Visibility.Collapsed;
 
             //only disable the upgrade buttons if you select one of them. (This stops caching in the list of integrations or the platform checking). 
-            if (DashboardComponents.Features.Where(c => c.Value.InstallType == InstallTypes.Upgrade && c.Value.InstallFileExists && c.Key != ComponentId.SqlServer).ToArray().Any())
+            if (!Global.IsCommandLineConfigurationMode && DashboardComponents.Features.Where(c => c.Value.InstallType == InstallTypes.Upgrade && c.Value.InstallFileExists && c.Key != ComponentId.SqlServer).ToArray().Any())
             {
                 _userHasCheckedIntegrations = true;
                 btnAdvanced.IsEnabled = true;

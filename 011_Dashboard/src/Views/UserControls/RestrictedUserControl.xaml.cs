@@ -30,7 +30,8 @@ namespace Dashboard.Views.UserControls
 		public static bool LoadUsersCompleted { get; private set; }
 
 		/// <summary>
-		/// Also static: after one failed load, later instances also take the typed user name path.
+		/// Also static: after one failed load, later instances also take the typed user name path
+		/// until a load succeeds.
 		/// </summary>
 		private static bool ManualInput;
 		private List<string> _basicUsers = new List<string>();
@@ -62,6 +63,7 @@ namespace Dashboard.Views.UserControls
 				{
 					if (LoadBasicAuthenticationUsers())
 					{
+						ManualInput = false;
 						FillComboBox();
 					}
 					else

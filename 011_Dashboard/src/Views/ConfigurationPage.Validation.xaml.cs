@@ -633,7 +633,7 @@ namespace Dashboard.Views
             }
         }
 
-        private void SqlServerPopup_OnARGGGGGGG(object sender, EventArgs e)
+        private void SqlServerPopup_OnClosed(object sender, EventArgs e)
         {
             panelShadow.Visibility = Visibility.Collapsed;
             var sqlServerArgs = e as SqlServerBrowserControl.SqlServerEventArgs;

@@ -49,7 +49,7 @@ namespace Dashboard.Helpers
             startingScore += counts.UpperCaseChars > 0 ? (phrase.Length - counts.UpperCaseChars) * GEN_STRENGTH_MULT : 0;
             startingScore += counts.LowerCaseChars > 0 ? (phrase.Length - counts.LowerCaseChars) * GEN_STRENGTH_MULT : 0;
             startingScore += counts.Numbers * LEN_STRENGTH_MULT;
-            startingScore += counts.Symbols * 6;
+            startingScore += counts.Symbols * MULT_SYMBOL;
             startingScore += counts.NumbersOrSymbolsInWords * GEN_STRENGTH_MULT;
 
             if (counts.LowerCaseChars + counts.UpperCaseChars == cleanPhrase.Length)

@@ -188,7 +188,7 @@ namespace Dashboard.Views
                     else
                     {
                         // Command Line not valid - exit application
-                        System.Environment.Exit(70);
+                        System.Environment.Exit((int)InstallationService.InstallReturnCodes.InvalidSilentCommand);
                         return;
                     }
                 }
@@ -319,7 +319,7 @@ namespace Dashboard.Views
                 {
                     LogHelper.log("SilentInstall", "Validation error: " + message);
                     LogHelper.log("SilentInstall", "Validation failed for current configuration");
-                    System.Environment.Exit(99);
+                    System.Environment.Exit((int)InstallationService.InstallReturnCodes.ErrorInValidation);
                     return;
                 }
                 InstallationService service = new InstallationService();

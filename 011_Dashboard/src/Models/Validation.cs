@@ -30,6 +30,14 @@ namespace Dashboard.Models
         private static readonly HashSet<string> EscapedPasswords = new HashSet<string>();
 
         /// <summary>
+        /// Gives a value of EscapedPasswords back with its quotes single again; any other value as it is.
+        /// </summary>
+        private static string AsEntered(string password)
+        {
+            return EscapedPasswords.Contains(password) ? password.Replace("\"\"", "\"") : password;
+        }
+
+        /// <summary>
         /// Returns false exactly when the FireFramework install file exists, and true otherwise.
         /// </summary>
         public static bool UserHasIntegrations()
@@ -981,7 +989,7 @@ namespace Dashboard.Models
                 if (!localAccount)
                 {
                     string passwd = ParamComponents.Parameters.First(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(ComponentId.CcureGoWebService)).Value;
-                    if (EscapedPasswords.Contains(passwd)) passwd = passwd.Replace("\"\"", "\"");
+                    passwd = AsEntered(passwd);
 
                     if (string.IsNullOrEmpty(passwd))
                     {
@@ -1068,7 +1076,7 @@ namespace Dashboard.Models
                                                                                 && c.ComponentFormat.ContainsKey(ComponentId.VictorWebService)).Value;
                     string password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.WebServicePassword
                                                                                 && c.ComponentFormat.ContainsKey(ComponentId.VictorWebService)).Value;
-                    if (EscapedPasswords.Contains(password)) password = password.Replace("\"\"", "\"");
+                    password = AsEntered(password);
 
                     if (string.IsNullOrEmpty(username))
                     {
@@ -1439,7 +1447,7 @@ namespace Dashboard.Models
                     returnVal = false;
                 }
                 password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.WebServicePassword && c.ComponentFormat.ContainsKey(webClientComponent)).Value;
-                if (EscapedPasswords.Contains(password)) password = password.Replace("\"\"", "\"");
+                password = AsEntered(password);
 
                 if (string.IsNullOrWhiteSpace(password))
                 {
@@ -1747,7 +1755,7 @@ namespace Dashboard.Models
             bool WindowsAuth = (ParamComponents.Parameters.First(c => c.Name == ParameterNames.IntegratedSecurity && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value == "TRUE");
             string userName = ParamComponents.Parameters.First(c => c.Name == ParameterNames.VasLocalServiceAccount && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value.Trim();
             string password = ParamComponents.Parameters.First(c => c.Name == ParameterNames.VasServicePassword && c.ComponentFormat.ContainsKey(ComponentId.VictorApplicationServer)).Value.Trim();
-            if (EscapedPasswords.Contains(password)) password = password.Replace("\"\"", "\"");
+            password = AsEntered(password);
 
             // The double negative reads: the ISO type is AllVictorOnly. With that ISO, an
             // installed CCure 9000 client blocks VAS.
@@ -2036,7 +2044,7 @@ namespace Dashboard.Models
             // This runs whatever the outcome above. It reads the first VasServicePassword of any
             // component and writes the escaped value back to all of them.
             string tmpServicePassword = ParamComponents.Parameters.First(c => c.Name == ParameterNames.VasServicePassword).Value;
-            if (EscapedPasswords.Contains(tmpServicePassword)) tmpServicePassword = tmpServicePassword.Replace("\"\"", "\"");
+            tmpServicePassword = AsEntered(tmpServicePassword);
 
             // Escape any quotes inside the string to prevent inject and pass the singular checkoff
             if (tmpServicePassword.Contains("\""))

@@ -506,7 +506,7 @@ namespace AndroidADBHelper
             // Keeps the last space-separated token and drops its final character; e.g. "... u0
             // com.example/.Main}" gives "com.example/.Main".
             result = result.Substring(result.LastIndexOf(' ') + 1);
-            result = result.Substring(0, result.Length - 1);
+            result = result.Substring(0, Math.Max(result.Length - 1, 0));
             return result;
         }
 

@@ -341,7 +341,7 @@ namespace BodyWornCamera.Web
                 var url = OperatingSystem.IsWindows() ? Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Ralsavio Electronics Corporation\LORMEZASystem\Setup").GetValue("BWCKioskURL").ToString() : Environment.GetEnvironmentVariable("BWCKioskURL");
                 listenAddress = !OperatingSystem.IsWindows() && IPAddress.TryParse(url.Split(':')[1].Trim('/'), out IPAddress address) ? address : listenAddress;
 
-                if (int.TryParse(url.Split(':')[2], out int test))
+                if (int.TryParse(url.Split(':')[2].Split('/')[0], out int test))
                 {
                     port = test;
                 }

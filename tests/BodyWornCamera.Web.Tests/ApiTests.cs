@@ -52,6 +52,8 @@ namespace BodyWornCamera.Web.Tests
         {
             var file = Path.GetTempFileName();
             File.WriteAllBytes(file, Encoding.ASCII.GetBytes("a recording"));
+            var largeFile = Path.GetTempFileName();
+            using (var large = File.OpenWrite(largeFile)) large.SetLength(3L << 30);
             int videoId;
             using (var db = new Entities())
             {
@@ -59,6 +61,7 @@ namespace BodyWornCamera.Web.Tests
                 var camera = new Camera { Id = 900, CameraID = "VE-1", Name = "Camera VE", Model = "BelteVia", User = user };
                 var video = new Video { Path = file, Camera = camera, User = user, State = Video.VideoState.Saved, RecordingStart = DateTime.UtcNow.AddMinutes(-5), RecordingEnd = DateTime.UtcNow };
                 db.Videos.Add(video);
+                db.Videos.Add(new Video { Path = largeFile, Camera = new Camera { Id = 901, CameraID = "VE-2", Name = "Camera VE2", Model = "BelteVia" }, State = Video.VideoState.Saved, RecordingStart = DateTime.UtcNow.AddHours(-2), RecordingEnd = DateTime.UtcNow });
                 db.SaveChanges();
                 videoId = video.Id;
             }
@@ -78,9 +81,12 @@ namespace BodyWornCamera.Web.Tests
             Assert.Equal(Convert.ToHexString(SHA256.HashData(File.ReadAllBytes(file))), (string)metadata["signature"]);
             Assert.Equal("wearer.ve", (string)metadata["wearerID"]);
             Assert.Equal("a recording", await api.GetStringAsync((string)notification["media"]));
+            var largeMedia = JsonNode.Parse(await (await api.PostAsync("api/venvr/v1/list_media?nvrid=1", Json("{\"devices\":[\"VE-2\"]}"))).Content.ReadAsStringAsync())["notifications"].AsArray();
+            Assert.Equal(3L << 30, (long)Assert.Single(largeMedia)["media_size"]);
 
             Assert.Equal(HttpStatusCode.OK, (await api.PostAsync("api/venvr/v1/acknowledge_transfer?nvrid=1", Json("{\"acknowledgements\":[" + videoId + "]}"))).StatusCode);
             Assert.Empty(JsonNode.Parse(await (await api.PostAsync("api/venvr/v1/list_media?nvrid=1", Json("{\"devices\":[\"VE-1\"]}"))).Content.ReadAsStringAsync())["notifications"].AsArray());
+            File.Delete(largeFile);
         }
     }
 }

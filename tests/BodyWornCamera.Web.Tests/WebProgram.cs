@@ -39,7 +39,7 @@ namespace BodyWornCamera.Web.Tests
             File.Delete(Entities.DatabasePath);
             Assert.True(Dock.StartAsync("--WebServiceOptions:HttpAuthMode=Digest", "--HttpServer:Endpoints:Https:Port=" + DockHttpsPort).Result, Dock.Output);
             var start = new ProcessStartInfo("dotnet", "BodyWornCamera.Web.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, RedirectStandardError = true };
-            start.Environment["BWCKioskURL"] = Url.TrimEnd('/');
+            start.Environment["BWCKioskURL"] = Url;
             start.Environment["BWC_AdminPassword"] = AdminPassword;
             start.Environment["BWC_VideoEdgeUsername"] = "nvr";
             start.Environment["BWC_VideoEdgePassword"] = ApiPassword;

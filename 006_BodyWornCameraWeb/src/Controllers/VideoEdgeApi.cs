@@ -109,7 +109,7 @@ namespace BodyWornCamera.Web.Controllers
                         seq = x.Id,
                         metadata = string.Format("/assets/metadata/?Id={0}", x.Id),
                         media = string.Format("/assets/media/?Id={0}", x.Id),
-                        media_size = Convert.ToInt32(new FileInfo(x.Path).Length)
+                        media_size = new FileInfo(x.Path).Length
                     }).ToList()
                 };
 

@@ -90,7 +90,7 @@ namespace BodyWornCamera.Web.Models
 
             public string media { get; set; }
 
-            public int media_size { get; set; }
+            public long media_size { get; set; }
         }
 
         public class MediaList

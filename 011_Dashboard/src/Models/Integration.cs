@@ -328,7 +328,7 @@ namespace Dashboard.Models
 
         public Version GetCcureAutoUpdateClientVersion()
         {
-            string productCode = RegistryHelper.GetProductCode("{1e726d3f-5a1d-4a3c-aa85-c0a7e81574af}");
+            string productCode = RegistryHelper.GetProductCode("{7F5DA422-5AB6-4E51-BE7D-22B365F79F8E}");
             if (!string.IsNullOrEmpty(productCode))
             {
                 string versionStr = RegistryHelper.GetRegString("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\{" + productCode + "}", "DisplayVersion");

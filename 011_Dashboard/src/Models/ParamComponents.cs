@@ -2956,7 +2956,7 @@ DashboardConfigManager(null, true);
 
         /// <summary>
         /// Reads the server address from the client's config script under the common application
-        /// data folder. If the file is missing, the default is returned.
+        /// data folder. If the file is missing or holds no ip entry, the default is returned.
         /// </summary>
         public static string GetElectronInstallParam(string paramName, string defaultValue)
         {
@@ -2976,9 +2976,10 @@ DashboardConfigManager(null, true);
 
                         string fileContent = reader.ReadToEnd();
                         int startIndex = fileContent.IndexOf(startString) + startString.Length;
-                        int endIndex = fileContent.IndexOf(endString);
+                        int endIndex = startIndex >= startString.Length ? fileContent.IndexOf(endString, startIndex) : -1;
 
-                        value = fileContent.Substring(startIndex, endIndex - startIndex);
+                        if (endIndex >= 0)
+                            value = fileContent.Substring(startIndex, endIndex - startIndex);
                     }
 
                 }
